@@ -1,0 +1,7 @@
+/// <summary>
+/// Has no members here.
+/// </summary>
+public class BuildSettings
+{
+    
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+using BrataNex;
+using UnityEngine.SceneManagement;
+using DG.Tweening;
+using SmartLocalization;
+
+/// <summary>
+/// Scene entry for the gameplay scene; during play the back key pauses instead of leaving.
+/// </summary>
+public class GameScene : NaviScene
+{
+    public GameScene() : base("GameScene")
+    {
+        
+    }
+
+    private GameSceneController Controller
+    {
+        get
+        {
+            return FindObjectOfType<GameSceneController>();
+        }
+    }
+
+    private GameplayController GameController
+    {
+        get
+        {
+            return FindObjectOfType<GameplayController>();
+        }
+    }
+
+    public override bool Back()
+    {
+        GameplayController gc = GameController;
+        if (gc == null)
+        {
+            return false;
+        }
+        // Pause only while a round is running, so before the start or after the end the key does
+        // nothing here.
+        if (gc.gameStarted && !gc.gameEnded)
+        {
+            Controller.PauseGame();
+        }
+        // Always false, so the back key never leaves the gameplay scene through the stack.
+        return false;
+    }
+}

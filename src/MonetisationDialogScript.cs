@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Soomla.Store;
+
+public class MonetisationDialogScript : MonoBehaviour {
+
+    public Button storeButton;
+    public Button earnButton;
+
+    public GameObject storePanel;
+    public GameObject earnPanel;
+
+    public Text moneyCountText;
+
+    private void Awake () {
+        // The handler is a lambda and is never unsubscribed. It holds this object after
+        // destruction, so the null check on the text guards later balance events.
+        StoreEvents.OnCurrencyBalanceChanged += (VirtualCurrency virtualCurrency, int balance, int amountAdded) => {
+            if (moneyCountText != null) {
+                moneyCountText.text = CreditsManager.Instance.Coins.ToString();
+            }
+        };
+    }
+
+    void Start() {
+        moneyCountText.text = CreditsManager.Instance.Coins.ToString();
+    }
+
+	public void _SetActiveStorePanel () {
+        earnButton.interactable = true;
+        storeButton.interactable = false;
+        // Raises the selected tab one sibling slot so it draws over the other tab. Calling it
+        // again while already selected moves it further.
+        MoveInHierarchy(storeButton.transform, 1);
+        storePanel.SetActive(true);
+        earnPanel.SetActive(false);
+        AnalyticsManager.Instance.LogScreen("Monetisation Store");
+    }
+
+    public void _SetActiveEarnPanel () {
+        storeButton.interactable = true;
+        earnButton.interactable = false;
+        MoveInHierarchy(earnButton.transform, 1);
+        earnPanel.SetActive(true);
+        storePanel.SetActive(false);
+        AnalyticsManager.Instance.LogScreen("Monetisation Earn");
+    }
+
+    private void MoveInHierarchy (Transform transform, int delta) {
+        int index = transform.GetSiblingIndex();
+        transform.SetSiblingIndex(index + delta);
+    }
+
+
+
+    /// <summary>
+    /// _SetActiveStorePanel already logs this screen, so this path logs it twice.
+    /// </summary>
+    public void ShowMonetisationDialogStore () {
+        _SetActiveStorePanel();
+        AnalyticsManager.Instance.LogScreen("Monetisation Store");
+    }
+
+    public void ShowMonetisationDialogEarn () {
+        _SetActiveEarnPanel();
+        AnalyticsManager.Instance.LogScreen("Monetisation Earn");
+    }
+
+}
