@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 
 
@@ -46,6 +45,7 @@ public class BaseManager : MonoBehaviour
     public AudioClip sfxRedGod;
     public AudioClip sfxYellowGod;
     public AudioClip sfxGreenGod;
+    public AudioClip sfxCyanGod;
     public AudioClip sfxHammerStrike;
     public AudioClip sfxHammerHitWave;
     public AudioClip sfxScoreCounter;

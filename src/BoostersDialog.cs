@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Soomla.Store;
 using System;
-using SmartLocalization;
 
 public class BoostersDialog : MonoBehaviour {
 

@@ -101,8 +101,7 @@ public class BottomLeftCanvas : MonoBehaviour
                         requestId: requestId,
                         userId: fromId, 
                         userName: name, 
-                        requestType: ConvertActionType(actionType), 
-                        message: string.Empty
+                        type: ConvertActionType(actionType)
                         );
                     requestsList.Add(node);
                 }

@@ -1,6 +1,5 @@
 using Facebook.Unity;
 using Facebook.MiniJSON;
-using SmartLocalization;
 
 using System;
 using System.Collections.Generic;

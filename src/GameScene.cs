@@ -1,8 +1,5 @@
 using UnityEngine;
-using BrataNex;
-using UnityEngine.SceneManagement;
 using DG.Tweening;
-using SmartLocalization;
 
 /// <summary>
 /// Scene entry for the gameplay scene; during play the back key pauses instead of leaving.
@@ -18,7 +15,7 @@ public class GameScene : NaviScene
     {
         get
         {
-            return FindObjectOfType<GameSceneController>();
+            return Object.FindObjectOfType<GameSceneController>();
         }
     }
 
@@ -26,7 +23,7 @@ public class GameScene : NaviScene
     {
         get
         {
-            return FindObjectOfType<GameplayController>();
+            return Object.FindObjectOfType<GameplayController>();
         }
     }
 

@@ -49,7 +49,7 @@ public class GatesScript : MonoBehaviour {
         StartCoroutine(OpenGatesWithDelayCoroutine(delay));
     }
 
-    public void OpenGate( float delay ) {
+    public void OpenGate( float delay = 0f ) {
         AudioHelper.CreatePlayAudioObject( BaseManager.GetInstance().sfxOpenGate );
         OpenFirstNextLevel();
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Soomla.Profile;
 using Facebook.Unity;
 
 /// <summary>

@@ -7,7 +7,6 @@ using System.Linq;
 
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Invite dialog: keeps the comma-separated ids of invited friends in PlayerPrefs and hands out

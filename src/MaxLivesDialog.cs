@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SmartLocalization;
 
 public class MaxLivesDialog : MonoBehaviour {
     

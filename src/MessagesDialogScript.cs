@@ -1,6 +1,5 @@
 using DG.Tweening;
 
-using SmartLocalization;
 
 using System.Collections.Generic;
 

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UniRx;
-using BrataNex;
 
 public class NaviScene : Naviable
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SmartLocalization;
 
 /// <summary>
 /// Контроллер нотификаций.

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using Soomla.Store;
 using System;
-using SmartLocalization;
 
 public class PowerUpDialog : MonoBehaviour {
     public Image icon;

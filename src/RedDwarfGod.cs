@@ -18,7 +18,7 @@ public class RedDwarfGod : SpecialAbility
         List<BubbleHolder> killList = GetKillList(bubbleHolder, boardBubbles);
         // The range is built before the holder is added, but shares the same list, so the holder
         // is included when it is returned.
-        DestroyRange destroyRange = new DestroyRange(killList, deadAfterSeconds: 0.5f);
+        DestroyRange destroyRange = new DestroyRange(killList, dropDelay: 0.5f);
 
         killList.Add(bubbleHolder);
 

@@ -1,4 +1,3 @@
-using Facebook;
 using Facebook.Unity;
 using Facebook.MiniJSON;
 
@@ -7,7 +6,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 
-using SmartLocalization;
 
 /// <summary>
 /// Keeps which invite rows are ticked; rows added later take the select-all toggle's current state.

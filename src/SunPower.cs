@@ -41,7 +41,7 @@ public class SunPower : SpecialAbility
 
         // Holds the sun's holder back until the surrounding blast has played.
         sunBubbleHolder.dieDelayCount = 20;
-        return new DestroyRange(killList, deadAfterSeconds: 1.2f);
+        return new DestroyRange(killList, dropDelay: 1.2f);
     }
 
     public void TryGetBubbleFromPosition(Position pos, List<BubbleHolder> boardBubles, List<BubbleHolder> listToKill)
