@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// One segment of the map: its level icons (a lock, or the stars won, from LevelPrefs) and the
+// player marker on the last unlocked level.
+public class BranchPairSetup : MonoBehaviour
+{
+	public int firstLevel = 1;
+	public Image[] levelIcons;
+	public Sprite lockedSprite;
+	// By stars won, 0 to 3.
+	public Sprite[] starSprites;
+	public Transform theifDwarf;
+
+	private static int lastUnlockedLevel = 0;
+
+	// Read once and shared by every segment until ResetAllValue.
+	private static int LastUnlockedLevel
+	{
+		get
+		{
+			if (lastUnlockedLevel == 0)
+				lastUnlockedLevel = LevelPrefs.LevelList.Count;
+			return lastUnlockedLevel;
+		}
+	}
+
+	public static void ResetAllValue()
+	{
+		lastUnlockedLevel = 0;
+	}
+
+	public void UpdateIcons()
+	{
+		for (int i = 0; i < levelIcons.Length; i++)
+		{
+			LevelData level = LevelPrefs.GetLevel(firstLevel + i);
+			levelIcons[i].sprite = level == null ? lockedSprite : starSprites[level.Stars];
+		}
+	}
+
+	// The marker shows only on the segment holding the last unlocked level.
+	public void SetTheifDwarfPosition()
+	{
+		int index = LastUnlockedLevel - firstLevel;
+		bool isHere = index >= 0 && index < levelIcons.Length;
+		theifDwarf.gameObject.SetActive(isHere);
+		if (isHere)
+			theifDwarf.position = levelIcons[index].transform.position;
+	}
+
+	// Level icon button; locked levels do nothing.
+	public void _OnLevelClick(int index)
+	{
+		int level = firstLevel + index;
+		if (LevelPrefs.GetLevel(level) != null)
+			LevelSelectController.ShowPlayDialog(level);
+	}
+}

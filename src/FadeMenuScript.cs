@@ -1,0 +1,36 @@
+using UnityEngine;
+
+// The dialog every scene uses: shown and hidden through the navigation stack.
+public class FadeMenuScript : TPDialog
+{
+	protected virtual void Awake()
+	{
+	}
+
+	public override void Activate()
+	{
+		gameObject.SetActive(true);
+	}
+
+	public override void Disable()
+	{
+		gameObject.SetActive(false);
+		TryToUnpauseGame();
+	}
+
+	// Close button.
+	public void _CloseDialog()
+	{
+		CloseDialog();
+		// A dialog shown without a stack entry is hidden here.
+		if (gameObject.activeSelf)
+			Disable();
+	}
+
+	public void TryToUnpauseGame()
+	{
+		GameplayController gameplay = FindObjectOfType<GameplayController>();
+		if (gameplay != null)
+			gameplay.gamePaused = false;
+	}
+}

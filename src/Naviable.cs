@@ -1,0 +1,5 @@
+public interface Naviable
+{
+	void Go();
+	bool Back();
+}

@@ -1,0 +1,87 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Player settings and one-time flags, kept in PlayerPrefs; the settings panel toggles notifications.
+public class SettingsScript : MonoBehaviour
+{
+	public static Action onNotificationsSet = () => { };
+
+	public Toggle notificationsToggle;
+
+	void OnEnable()
+	{
+		notificationsToggle.isOn = isNotificationsEnabled;
+	}
+
+	public void _SetNotifications(bool isOn)
+	{
+		if (isOn != isNotificationsEnabled)
+			isNotificationsEnabled = isOn;
+	}
+
+	static int GetInt(string key, int defaultValue)
+	{
+		if (PlayerPrefs.HasKey(key))
+		{
+			return PlayerPrefs.GetInt(key);
+		}
+		return defaultValue;
+	}
+
+	static void SetInt(string key, int value)
+	{
+		PlayerPrefs.SetInt(key, value);
+		PlayerPrefs.Save();
+	}
+
+	// 0 locked, 1 offered, 2 declined, 3 bought.
+	public static int Discount30 { get { return GetInt("Discount30", 0); } set { SetInt("Discount30", value); } }
+	public static int Discount40 { get { return GetInt("Discount40", 0); } set { SetInt("Discount40", value); } }
+	public static int Discount50 { get { return GetInt("Discount50", 0); } set { SetInt("Discount50", value); } }
+
+	// 1 puts the promo dialog in the start-up rotation.
+	public static int ShowPromo { get { return GetInt("ShowPromo", 1); } set { SetInt("ShowPromo", value); } }
+
+	// Social rewards: 0 not claimed yet, 1 claimed.
+	public static int IsFacebookLike { get { return GetInt("IsFacebookLike", 0); } set { SetInt("IsFacebookLike", value); } }
+	public static int IsGoogleLike { get { return GetInt("IsGoogleLike", 0); } set { SetInt("IsGoogleLike", value); } }
+	public static int IsTwitterFolow { get { return GetInt("IsTwitterFolow", 0); } set { SetInt("IsTwitterFolow", value); } }
+	public static int IsTwitterConnected { get { return GetInt("IsTwitterConnected", 0); } set { SetInt("IsTwitterConnected", value); } }
+
+	// Rotation cursors of PromptDialogManager.
+	public static int LastStartDialog { get { return GetInt("LastStartDialog", 0); } set { SetInt("LastStartDialog", value); } }
+	public static int LastSoftDialog { get { return GetInt("LastSoftDialog", 0); } set { SetInt("LastSoftDialog", value); } }
+	public static int LastDicountDialog { get { return GetInt("LastDicountDialog", 0); } set { SetInt("LastDicountDialog", value); } }
+	public static int LastSecondDialog { get { return GetInt("LastSecondDialog", 0); } set { SetInt("LastSecondDialog", value); } }
+	public static int LatestStartDialog { get { return GetInt("LatestStartDialog", 0); } set { SetInt("LatestStartDialog", value); } }
+
+	public static bool isNotificationsEnabled
+	{
+		get { return GetInt("isNotificationsEnabled", 1) == 1; }
+		set
+		{
+			SetInt("isNotificationsEnabled", value ? 1 : 0);
+			onNotificationsSet();
+		}
+	}
+
+	// True on the first read ever, false from then on.
+	public static bool IsFirstRun
+	{
+		get
+		{
+			if (PlayerPrefs.HasKey("IsFirstRun"))
+			{
+				return false;
+			}
+			SetInt("IsFirstRun", 0);
+			return true;
+		}
+	}
+
+	public static bool IsInviteFriendNotificationsSended { get { return GetInt("IsInviteFriendNotificationsSended", 1) == 1; } set { SetInt("IsInviteFriendNotificationsSended", value ? 1 : 0); } }
+	public static bool IsDailyVideoNotificationEnabled { get { return GetInt("IsDailyVideoNotificationEnabled", 1) == 1; } set { SetInt("IsDailyVideoNotificationEnabled", value ? 1 : 0); } }
+	public static bool IsNew25LevelsNotificationEnabled { get { return GetInt("IsNew25LevelsNotificationEnabled", 1) == 1; } set { SetInt("IsNew25LevelsNotificationEnabled", value ? 1 : 0); } }
+	public static bool IsDiscountsNotificationEnabled { get { return GetInt("IsDiscountsNotificationEnabled", 1) == 1; } set { SetInt("IsDiscountsNotificationEnabled", value ? 1 : 0); } }
+}
