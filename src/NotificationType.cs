@@ -21,8 +21,9 @@ public enum NotificationType
 	Sales2Days = 17,
 	Sales5Days = 18,
 	Sales7Days = 19,
-	Discount2Days = 20,
-	Discount5Days = 21,
-	Discount7Days = 22,
-	StarAchievement = 23
+	// The discount notifications are sent under the Sales ids and opened under the Discount names.
+	Discount2Days = Sales2Days,
+	Discount5Days = Sales5Days,
+	Discount7Days = Sales7Days,
+	StarAchievement = 20
 }
