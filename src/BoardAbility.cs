@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+// A board bubble carrying a power that fires when a shot or a chained blast reaches it.
+public class BoardAbility : Bubble
+{
+	public bool IsAddedToRange;
+	public bool IsAddedToEmulation;
+
+	public DestroyRange ApplyAbility(BubbleHolder self, List<BubbleHolder> board)
+	{
+		IsAddedToRange = true;
+		SpecialAbility ability = GetPower();
+		ability.StartPower();
+		DestroyRange range = ability.Apply(self, board);
+		return range != null ? range : DestroyRange.Empty();
+	}
+
+	public List<BubbleHolder> ApplyAbilityEmulation(BubbleHolder self, List<BubbleHolder> board)
+	{
+		IsAddedToEmulation = true;
+		return GetPower().ApplyEmulation(self, board);
+	}
+}

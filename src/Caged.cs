@@ -1,0 +1,21 @@
+// A closed cage is not matched; the cage opens or closes after every landed shot.
+public class Caged : Colored
+{
+	public CageState state;
+
+	public void SetState(string code)
+	{
+		state = code.Substring(1, 1) == "k" ? CageState.CLOSED : CageState.OPENED;
+	}
+
+	protected override string KindCode()
+	{
+		return state == CageState.CLOSED ? "k" : "o";
+	}
+
+	public override void OnShootEnd()
+	{
+		state = state == CageState.CLOSED ? CageState.OPENED : CageState.CLOSED;
+		Refresh();
+	}
+}

@@ -1,0 +1,12 @@
+// Becomes a plain bubble of the colour of a neighbour that pops.
+public class Chameleon : Bubble
+{
+	public void ChameleonToBubble(BubbleHolder self, BubbleHolder killed)
+	{
+		Colored.Color killedColor = killed.TheBubble.GetColor();
+		if (killedColor != Colored.NONE)
+		{
+			self.SetBubble((int)killedColor, true);
+		}
+	}
+}

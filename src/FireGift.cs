@@ -1,0 +1,7 @@
+public class FireGift : Gift
+{
+	public override void Apply()
+	{
+		TurnBullet(18);
+	}
+}

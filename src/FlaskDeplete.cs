@@ -1,0 +1,29 @@
+// Takes a flask from its colour's god meter when it leaves the board.
+public class FlaskDeplete : Colored
+{
+	protected override string KindCode()
+	{
+		return "d";
+	}
+
+	public override void Kill()
+	{
+		base.Kill();
+		Deplete();
+	}
+
+	public override void Drop()
+	{
+		base.Drop();
+		Deplete();
+	}
+
+	private void Deplete()
+	{
+		GodButton button = GodButtonOf(color);
+		if (button != null)
+		{
+			button.TakeFlask();
+		}
+	}
+}

@@ -1,0 +1,31 @@
+// Fills its colour's god meter by a flask when it leaves the board, unless it was part of a combo.
+public class FlaskFill : Colored
+{
+	public bool ignoreFlask;
+
+	protected override string KindCode()
+	{
+		return "p";
+	}
+
+	public override void Kill()
+	{
+		base.Kill();
+		Fill();
+	}
+
+	public override void Drop()
+	{
+		base.Drop();
+		Fill();
+	}
+
+	private void Fill()
+	{
+		GodButton button = GodButtonOf(color);
+		if (!ignoreFlask && button != null)
+		{
+			button.AddFlask();
+		}
+	}
+}

@@ -1,0 +1,26 @@
+// Counted by BubbleDestroyer when it leaves the board; shows a gem face.
+public class Gem : Colored
+{
+	protected override string KindCode()
+	{
+		return "g";
+	}
+
+	public override void Kill()
+	{
+		base.Kill();
+		ShowGem();
+	}
+
+	public override void Drop()
+	{
+		base.Drop();
+		ShowGem();
+	}
+
+	private void ShowGem()
+	{
+		AudioHelper.CreatePlayAudioObject(BaseManager.GetInstance().sfxTreasurePoped);
+		GemController.CreateGemFace(transform.position, color);
+	}
+}

@@ -1,0 +1,31 @@
+// Leaving the board opens the board's chains.
+public class Lock : Colored
+{
+	protected override string KindCode()
+	{
+		return "j";
+	}
+
+	public override void Kill()
+	{
+		base.Kill();
+		OpenChains();
+	}
+
+	public override void Drop()
+	{
+		base.Drop();
+		OpenChains();
+	}
+
+	private void OpenChains()
+	{
+		foreach (BubbleHolder holder in FindObjectOfType<BubbleBoard>().getBubbleList())
+		{
+			if (holder != null && holder.TheBubble is Chain)
+			{
+				(holder.TheBubble as Chain).Open();
+			}
+		}
+	}
+}

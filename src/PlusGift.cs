@@ -1,0 +1,7 @@
+public class PlusGift : Gift
+{
+	public override void Apply()
+	{
+		PlusShots();
+	}
+}

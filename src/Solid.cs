@@ -1,0 +1,4 @@
+// Colourless and inert: it goes only by falling or by powers.
+public class Solid : Bubble
+{
+}

@@ -1,0 +1,7 @@
+public class SunGift : Gift
+{
+	public override void Apply()
+	{
+		TurnBullet(38);
+	}
+}

@@ -1,0 +1,4 @@
+// A shot that touches it is destroyed (ShootImpact).
+public class Titanium : Bubble
+{
+}

@@ -1,0 +1,8 @@
+// Goes with a shot that touches it, and with a neighbour that pops.
+public class White : Bubble
+{
+	public void Apply()
+	{
+		Touch();
+	}
+}
