@@ -87,6 +87,7 @@ public class TextAsset : Object
     public string text => Encoding.UTF8.GetString(bytes);
     public TextAsset() : this("") { }
     public TextAsset(string text) { bytes = Encoding.UTF8.GetBytes(text); }
+    public override string ToString() => text;
     public TextAsset(byte[] bytes) { this.bytes = bytes; }
 }
 

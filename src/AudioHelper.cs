@@ -1,0 +1,51 @@
+using UnityEngine;
+
+// Plays one-shot sounds on short-lived objects and the looping music on one kept object.
+public static class AudioHelper
+{
+	public enum Type
+	{
+		Audio,
+		Music
+	}
+
+	private static AudioSource music;
+
+	public static void CreatePlayAudioObject(AudioClip clip)
+	{
+		CreatePlayAudioObject(Type.Audio, clip, 1f);
+	}
+
+	public static void CreatePlayAudioObject(Type type, AudioClip clip, float volume)
+	{
+		if (clip == null)
+		{
+			return;
+		}
+		GameObject go = new GameObject("Audio_" + clip.name);
+		AudioSource source = go.AddComponent<AudioSource>();
+		source.clip = clip;
+		source.volume = type == Type.Music ? volume * BaseManager.musicVolume : volume;
+		source.Play();
+		Object.Destroy(go, clip.length + 0.1f);
+	}
+
+	// The same clip already playing goes on; another clip replaces it.
+	public static void PlayMusic(AudioClip clip)
+	{
+		if (clip == null || (music != null && music.clip == clip))
+		{
+			return;
+		}
+		if (music == null)
+		{
+			GameObject go = new GameObject("Music");
+			Object.DontDestroyOnLoad(go);
+			music = go.AddComponent<AudioSource>();
+			music.loop = true;
+		}
+		music.clip = clip;
+		music.volume = BaseManager.musicVolume;
+		music.Play();
+	}
+}

@@ -1,0 +1,14 @@
+// One cell of a level file: X is the 1-based column, Y the row from the top (0), Type the code.
+public class BubbleEntity
+{
+	public int X;
+	public int Y;
+	public string Type;
+
+	public BubbleEntity(int x, int y, string type)
+	{
+		X = x;
+		Y = y;
+		Type = type;
+	}
+}
