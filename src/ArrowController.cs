@@ -160,13 +160,19 @@ public class ArrowController : MonoBehaviour
 				around.Add(neighbour);
 			}
 		}
-		// Link the bullet there for the emulation only, then undo it.
+		// Link and place the bullet there for the emulation only, then undo it with the kill marks
+		// the powers' emulation leaves on the board.
 		List<BubbleHolder> ownLinks = bullet.linkedBubbles;
+		Position ownPosition = bullet.Position;
+		List<BubbleHolder> marked = board.getBubbleList().FindAll(h => h != null && h.markedToKill);
 		bullet.linkedBubbles = around;
+		bullet.Position = cell;
 		around.ForEach(h => h.linkedBubbles.Add(bullet));
 		List<BubbleHolder> taken = new AimImpact(bullet, board.getBubbleList()).KillListEmulation();
 		around.ForEach(h => h.linkedBubbles.Remove(bullet));
+		board.getBubbleList().ForEach(h => { if (h != null) h.markedToKill = marked.Contains(h); });
 		bullet.linkedBubbles = ownLinks;
+		bullet.Position = ownPosition;
 		foreach (BubbleHolder holder in taken)
 		{
 			if (holder != bullet && !previewBubbles.Contains(holder))
