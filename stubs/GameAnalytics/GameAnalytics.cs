@@ -23,7 +23,7 @@ namespace GameAnalyticsSDK
         {
             string[] e = Array.ConvertAll(fields, f => Convert.ToString(f, CultureInfo.InvariantCulture));
             Events.Add(e);
-            Console.WriteLine("[GameAnalytics] " + string.Join(" | ", e));
+            UnityEngine.Debug.Log("[GameAnalytics] " + string.Join(" | ", e));
         }
 
         public static void NewDesignEvent(string eventName) { Record("Design", eventName); }

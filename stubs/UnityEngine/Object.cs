@@ -30,6 +30,8 @@ public class Object
     public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
     public static T FindObjectOfType<T>() where T : Object =>
         EngineLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+    public static T[] FindObjectsOfType<T>() where T : Object =>
+        EngineLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 
     // Instantiate: copies the hierarchy, then the fields Unity would serialize, re-pointing inner references.
     static Object Clone(Object orig, Vector3? pos, Quaternion? rot)
