@@ -137,7 +137,17 @@ public class BasePrefs
                 if (type.FullName == typeName)
                     return type;
             }
+            // A collection's own parts (a dictionary's pairs and comparer) are allowed over allowed types.
+            Type named = Type.GetType(typeName + ", " + assemblyName);
+            if (named != null && Allowed(named))
+                return named;
             throw new SerializationException("Unexpected type in stored data: " + typeName);
+        }
+
+        private bool Allowed(Type type)
+        {
+            return allowedTypes.Contains(type) || type.IsArray && Allowed(type.GetElementType())
+                || type.IsGenericType && type.Namespace == "System.Collections.Generic" && type.GetGenericArguments().All(Allowed);
         }
     }
 }

@@ -37,7 +37,7 @@ public class ConvertLevels : MonoBehaviour
             {17, "sr"}
         };
 
-        string folder = "/Users/devuser/Projects/dwarf-bubble-shooter/Assets/Game/Resources/MapData/";
+        string folder = Application.dataPath + "/Game/Resources/MapData/";
 
         for (int index = 1; index <= 120; index++)
         {

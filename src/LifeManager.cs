@@ -110,6 +110,8 @@ public class LifeManager : MonoBehaviour
 	// Tells the device when the lives will be full again.
 	private void Notify(int lives)
 	{
+		if (!SettingsScript.isNotificationsEnabled)
+			return;
 		double seconds = trigger.TimeToAction().TotalSeconds + (maxLives - lives - 1) * restoreMinutes * 60;
 		NotificationManager.Instance.SendRestoreLifesNotification((long)Math.Max(seconds, 0));
 	}

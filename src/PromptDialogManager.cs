@@ -147,13 +147,12 @@ public class PromptDialogManager : MonoBehaviour
         PromptDialogPrefs.CheckDay();
         // Run before the startup pop-up so notificationReady can suppress it.
         ProcesedNotification();
-        RateUsScript.Instance.Show();
-        // The callback is only assigned here, so if Show fires it synchronously the flag is still
-        // false on this pass and the rate-us check below misses it.
+        // Assigned before Show, which fires it synchronously.
         RateUsScript.OnTimeRateUs = () =>
         {
             _canShowRateUs = true;
         };
+        RateUsScript.Instance.Show();
         if (_canShowRateUs)
         {
             if (rateUs)
