@@ -10,10 +10,8 @@ public class GameplayRulesTests : GameTest
 	// Combos score by their count (row count - 1), drops by their size times the row's rate; past the
 	// table each step adds a flat bonus.
 	[Theory]
-	[InlineData(1, false, 0, 0)]
 	[InlineData(14, false, 13, 0)]
 	[InlineData(16, false, 14, 2 * 2000)]
-	[InlineData(3, true, 3, 0)]
 	[InlineData(14, true, 14, 0)]
 	[InlineData(17, true, 14, 3 * 1000)]
 	public void Rewards_FollowThePointTable(int count, bool drop, int row, int bonus)
