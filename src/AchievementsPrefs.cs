@@ -33,7 +33,7 @@ public class AchievementsPrefs : BasePrefs
 		return list;
 	}
 
-	public static void SaveAchievementList()
+	private static void SaveAchievementList()
 	{
 		Set(ACHIEVEMENT_DATA, AchievementList);
 	}

@@ -12,7 +12,7 @@ public class ArrowController : MonoBehaviour
 	public float dotSpacing = 0.3f;
 	public float lineLength = 4f;
 	public float aimLineLength = 30f;
-	// Range of a bubble centre between the walls; left equal, it is taken from the board.
+	// Range of a bubble centre between the walls, from the board.
 	public float minX;
 	public float maxX;
 
@@ -31,11 +31,8 @@ public class ArrowController : MonoBehaviour
 	{
 		board = FindObjectOfType<BubbleBoard>();
 		shootController = FindObjectOfType<ShootController>();
-		if (maxX <= minX)
-		{
-			minX = board.transform.position.x;
-			maxX = minX + 11.5f * BubbleHolder.BUBBLE_RADIUS;
-		}
+		minX = board.transform.position.x;
+		maxX = minX + 11.5f * BubbleHolder.BUBBLE_RADIUS;
 	}
 
 	public void EnableAim()

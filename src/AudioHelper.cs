@@ -5,8 +5,7 @@ public static class AudioHelper
 {
 	public enum Type
 	{
-		Audio,
-		Music
+		Audio
 	}
 
 	private static AudioSource music;
@@ -25,7 +24,7 @@ public static class AudioHelper
 		GameObject go = new GameObject("Audio_" + clip.name);
 		AudioSource source = go.AddComponent<AudioSource>();
 		source.clip = clip;
-		source.volume = type == Type.Music ? volume * BaseManager.musicVolume : volume;
+		source.volume = volume;
 		source.Play();
 		Object.Destroy(go, clip.length + 0.1f);
 	}

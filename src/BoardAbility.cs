@@ -9,10 +9,8 @@ public class BoardAbility : Bubble
 	public DestroyRange ApplyAbility(BubbleHolder self, List<BubbleHolder> board)
 	{
 		IsAddedToRange = true;
-		SpecialAbility ability = GetPower();
-		ability.StartPower();
-		DestroyRange range = ability.Apply(self, board);
-		return range != null ? range : DestroyRange.Empty();
+		GetPower().StartPower();
+		return GetPower().Apply(self, board) ?? DestroyRange.Empty();
 	}
 
 	public List<BubbleHolder> ApplyAbilityEmulation(BubbleHolder self, List<BubbleHolder> board)

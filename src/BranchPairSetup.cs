@@ -12,22 +12,9 @@ public class BranchPairSetup : MonoBehaviour
 	public Sprite[] starSprites;
 	public Transform theifDwarf;
 
-	private static int lastUnlockedLevel = 0;
-
-	// Read once and shared by every segment until ResetAllValue.
-	private static int LastUnlockedLevel
-	{
-		get
-		{
-			if (lastUnlockedLevel == 0)
-				lastUnlockedLevel = LevelPrefs.LevelList.Count;
-			return lastUnlockedLevel;
-		}
-	}
-
+	// Nothing is cached: the segments read LevelPrefs each time.
 	public static void ResetAllValue()
 	{
-		lastUnlockedLevel = 0;
 	}
 
 	public void UpdateIcons()
@@ -42,18 +29,10 @@ public class BranchPairSetup : MonoBehaviour
 	// The marker shows only on the segment holding the last unlocked level.
 	public void SetTheifDwarfPosition()
 	{
-		int index = LastUnlockedLevel - firstLevel;
+		int index = LevelPrefs.LevelList.Count - firstLevel;
 		bool isHere = index >= 0 && index < levelIcons.Length;
 		theifDwarf.gameObject.SetActive(isHere);
 		if (isHere)
 			theifDwarf.position = levelIcons[index].transform.position;
-	}
-
-	// Level icon button; locked levels do nothing.
-	public void _OnLevelClick(int index)
-	{
-		int level = firstLevel + index;
-		if (LevelPrefs.GetLevel(level) != null)
-			LevelSelectController.ShowPlayDialog(level);
 	}
 }

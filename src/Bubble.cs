@@ -11,7 +11,6 @@ public class Bubble : MonoBehaviour
 		RIGHT
 	}
 
-	public Rotation rotation;
 	private string killAnim = "Kill";
 	private SpecialAbility power;
 
@@ -74,7 +73,6 @@ public class Bubble : MonoBehaviour
 			power.Disable();
 		}
 		power = null;
-		Renderer.enabled = true;
 		if (t == null)
 		{
 			return;
@@ -103,9 +101,9 @@ public class Bubble : MonoBehaviour
 		killAnim = anim;
 	}
 
+	// The chain and lock sprites turn by their code (Colored.SetSpriteRotation).
 	public virtual void SetRotation(Rotation rotation)
 	{
-		this.rotation = rotation;
 	}
 
 	public virtual void Kill()

@@ -8,14 +8,9 @@ public class Caged : Colored
 		state = code.Substring(1, 1) == "k" ? CageState.CLOSED : CageState.OPENED;
 	}
 
-	protected override string KindCode()
-	{
-		return state == CageState.CLOSED ? "k" : "o";
-	}
-
 	public override void OnShootEnd()
 	{
 		state = state == CageState.CLOSED ? CageState.OPENED : CageState.CLOSED;
-		Refresh();
+		SetCode(Code()[0] + (state == CageState.CLOSED ? "k" : "o"));
 	}
 }

@@ -3,11 +3,6 @@ public class Chain : Colored
 {
 	public CageState state = CageState.CLOSED;
 
-	protected override string KindCode()
-	{
-		return "q";
-	}
-
 	public void Open()
 	{
 		if (state == CageState.OPENED)

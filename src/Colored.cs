@@ -28,29 +28,27 @@ public class Colored : Bubble
 		color = newColor;
 		if (recolor)
 		{
-			Refresh();
+			SetCode("bgyr"[(int)color - 1] + Code().Substring(1));
 		}
 	}
 
-	// The second letter of this kind's code ("" for plain bubbles).
-	protected virtual string KindCode()
+	// The holder's code, e.g. "gk" for a green closed cage.
+	protected string Code()
 	{
-		return string.Empty;
+		return BubbleFactory.IdDict[Holder.ID];
 	}
 
-	// Sets the sprite and the holder's ID to this kind's code in its colour.
-	protected void Refresh()
+	// Sets the sprite and the holder's ID to another code.
+	protected void SetCode(string code)
 	{
-		string code = "bgyr"[(int)color - 1] + KindCode();
-		BubbleHolder holder = Holder;
 		foreach (var pair in BubbleFactory.IdDict)
 		{
 			if (pair.Value == code)
 			{
-				holder.ID = pair.Key;
+				Holder.ID = pair.Key;
 			}
 		}
-		Renderer.sprite = holder.bubbleFactory.GetSprite(code);
+		Renderer.sprite = Holder.bubbleFactory.GetSprite(code);
 	}
 
 	// Third code letter: "l" leans the sprite left, "r" right.

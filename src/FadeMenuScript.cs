@@ -22,9 +22,6 @@ public class FadeMenuScript : TPDialog
 	public void _CloseDialog()
 	{
 		CloseDialog();
-		// A dialog shown without a stack entry is hidden here.
-		if (gameObject.activeSelf)
-			Disable();
 	}
 
 	public void TryToUnpauseGame()

@@ -1,11 +1,6 @@
 // Takes a flask from its colour's god meter when it leaves the board.
 public class FlaskDeplete : Colored
 {
-	protected override string KindCode()
-	{
-		return "d";
-	}
-
 	public override void Kill()
 	{
 		base.Kill();

@@ -3,11 +3,6 @@ public class FlaskFill : Colored
 {
 	public bool ignoreFlask;
 
-	protected override string KindCode()
-	{
-		return "p";
-	}
-
 	public override void Kill()
 	{
 		base.Kill();

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The in-game HUD: score, shots and gems, the god meters and booster buttons, +10 stones, the shop.
+// The in-game HUD: score, shots and gems, the god meters and booster buttons, +10 stones.
 public class GameHUDComponent : MonoBehaviour
 {
 	public Game game;
@@ -11,7 +11,6 @@ public class GameHUDComponent : MonoBehaviour
 	public PowerUpButton[] buttons;
 	public PlusTenStones plusTenStones;
 	public PowerUpDialog powerUpDialog;
-	public BoostersDialog boostersDialog;
 	public Text scoreText;
 	public Text shotsText;
 	public Text gemsText;
@@ -58,9 +57,10 @@ public class GameHUDComponent : MonoBehaviour
 
 	public void UpdateCounter(PowerType type)
 	{
-		if (FindButton((int)type) is BoosterButton)
+		BoosterButton button = FindButton((int)type) as BoosterButton;
+		if (button != null)
 		{
-			FindButton((int)type).Refresh();
+			button.Refresh();
 		}
 	}
 
@@ -107,22 +107,6 @@ public class GameHUDComponent : MonoBehaviour
 		{
 			CreditsManager.Instance.TakeOne(bag);
 			plusTenStones.AddTenStones();
-		});
-	}
-
-	// The in-game booster shop; its Play button resumes.
-	public void OpenBoosterShop()
-	{
-		gameplayController.gamePaused = true;
-		boostersDialog.Show(() =>
-		{
-			foreach (PowerUpButton button in buttons)
-			{
-				if (button is BoosterButton)
-				{
-					button.Refresh();
-				}
-			}
 		});
 	}
 

@@ -12,8 +12,6 @@ public class GameplayController : MonoBehaviour
 
 	public IBubbleBoard _bubbleBoard;
 	public ArrowController _shootArrow;
-	[NonSerialized]
-	public ShootController shootController;
 	public Collider2D swapBubbleArea;
 	public LosePopupShowScript losePopup;
 	public Lose lose;
@@ -31,6 +29,7 @@ public class GameplayController : MonoBehaviour
 	public event Action OnClickSwapArea = delegate { };
 
 	private Game game;
+	private ShootController shootController;
 	private DwarfController dwarf;
 	private bool firstWindowShown;
 	private bool aiming;

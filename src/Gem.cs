@@ -1,11 +1,6 @@
 // Counted by BubbleDestroyer when it leaves the board; shows a gem face.
 public class Gem : Colored
 {
-	protected override string KindCode()
-	{
-		return "g";
-	}
-
 	public override void Kill()
 	{
 		base.Kill();

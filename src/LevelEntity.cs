@@ -10,7 +10,7 @@ public class LevelEntity
 
 	public List<BubbleEntity> Bubbles = new List<BubbleEntity>();
 	public int RemainingBubbles;
-	public int[] StarTargets = new int[3];
+	public int[] StarTargets;
 	public int DificultLevel;
 
 	public static LevelEntity LoadLevel(int level)

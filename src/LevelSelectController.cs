@@ -43,7 +43,6 @@ public class LevelSelectController : MonoBehaviour
 			LevelPrefs.NextLvlInit();
 		NewUnlockedLevel = 0;
 		ImmortalLives.Instance.CheckLevel(() => Debug.Log("Unlimited lives for a milestone level"));
-		queuedLevel = LevelPrefs.LevelList.Count;
 		UpdateMap();
 
 		NotificationManager.Instance.RunAchievementNotifications();
@@ -61,7 +60,6 @@ public class LevelSelectController : MonoBehaviour
 	private void UpdateMap()
 	{
 		needUpdateMoveSquirrelIcon = false;
-		BranchPairSetup.ResetAllValue();
 		foreach (BranchPairSetup branch in branches)
 		{
 			branch.UpdateIcons();
@@ -76,15 +74,10 @@ public class LevelSelectController : MonoBehaviour
 		instance.playDialog.ShowDialog();
 	}
 
-	// The level the map's own play button opens; never past the last unlocked one.
+	// The level queued to play next; never past the last unlocked one.
 	public static void UpdateQueuedLevel(int level)
 	{
 		queuedLevel = Mathf.Min(level, LevelPrefs.LevelList.Count);
-	}
-
-	public void _PlayQueuedLevel()
-	{
-		ShowPlayDialog(queuedLevel);
 	}
 
 	// Play button of the play dialog.

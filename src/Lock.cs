@@ -1,11 +1,6 @@
 // Leaving the board opens the board's chains.
 public class Lock : Colored
 {
-	protected override string KindCode()
-	{
-		return "j";
-	}
-
 	public override void Kill()
 	{
 		base.Kill();

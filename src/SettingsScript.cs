@@ -22,11 +22,7 @@ public class SettingsScript : MonoBehaviour
 
 	static int GetInt(string key, int defaultValue)
 	{
-		if (PlayerPrefs.HasKey(key))
-		{
-			return PlayerPrefs.GetInt(key);
-		}
-		return defaultValue;
+		return PlayerPrefs.GetInt(key, defaultValue);
 	}
 
 	static void SetInt(string key, int value)

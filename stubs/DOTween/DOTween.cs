@@ -13,8 +13,8 @@ namespace DG.Tweening.Core
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine }
-    public enum LoopType { Restart, Yoyo }
+    public enum Ease { Linear = 1, InSine = 2 }
+    public enum LoopType { Yoyo = 1 }
 
     public abstract class Tween
     {
@@ -37,8 +37,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-                case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
-                case Ease.InOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
                 default: return t;
             }
         }

@@ -1,5 +1,4 @@
 // Stand-in for the Facebook Unity SDK: plain login as the local player; Graph calls and app requests answered from FakeGraph.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using Facebook.MiniJSON;
@@ -8,7 +7,6 @@ namespace Facebook.Unity
 {
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
     public delegate void InitDelegate();
-    public delegate void HideUnityDelegate(bool isUnityShown);
     public enum HttpMethod { GET, POST, DELETE }
     public enum OGActionType { SEND, ASKFOR, TURN }
 
@@ -20,17 +18,12 @@ namespace Facebook.Unity
     }
 
     public interface IGraphResult : IResult { }
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
-
-    public interface IAppRequestResult : IResult
-    {
-        IEnumerable<string> To { get; }
-    }
+    public interface ILoginResult : IResult { }
+    public interface IAppRequestResult : IResult { }
 
     public class AccessToken
     {
         public static AccessToken CurrentAccessToken { get; internal set; }
-        public string UserId { get; internal set; }
     }
 
     class FBResult : IGraphResult, ILoginResult, IAppRequestResult
@@ -38,38 +31,24 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public string RawResult { get; set; }
         public bool Cancelled { get; set; }
-        public AccessToken AccessToken { get; set; }
-        public IEnumerable<string> To { get; set; }
     }
 
     public static class FB
     {
-        public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete = null)
         {
-            IsInitialized = true;
             if (onInitComplete != null) onInitComplete();
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             var r = new FBResult();
-            if (FakeGraph.LoginCancels)
-            {
-                r.Cancelled = true;
-                r.RawResult = "{\"cancelled\":true}";
-            }
-            else
-            {
-                AccessToken.CurrentAccessToken = r.AccessToken = new AccessToken { UserId = FakeGraph.PlayerId };
-                r.RawResult = Json.Serialize(new Dictionary<string, object> { { "user_id", FakeGraph.PlayerId }, { "access_token", "token_" + FakeGraph.PlayerId } });
-            }
+            AccessToken.CurrentAccessToken = new AccessToken();
+            r.RawResult = Json.Serialize(new Dictionary<string, object> { { "user_id", FakeGraph.PlayerId }, { "access_token", "token_" + FakeGraph.PlayerId } });
             if (callback != null) callback(r);
         }
-
-        public static void LogOut() { AccessToken.CurrentAccessToken = null; }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
@@ -115,7 +94,6 @@ namespace Facebook.Unity
                 }
                 else
                 {
-                    r.To = ids;
                     r.RawResult = Json.Serialize(new Dictionary<string, object> { { "request", FakeGraph.Store(message, actionType, objectId, ids, data) }, { "to", string.Join(",", ids) } });
                 }
             }

@@ -23,9 +23,7 @@ namespace Facebook.Unity
         public static readonly Dictionary<string, User> Users = new Dictionary<string, User>();
         public static readonly List<Request> Requests = new List<Request>();
         public static readonly List<Request> Sent = new List<Request>();
-        public static readonly List<string> Posts = new List<string>();
         public static List<string> DialogPicks;
-        public static bool LoginCancels;
         public static string PlayerId { get; private set; }
         static int nextId;
 
@@ -33,18 +31,10 @@ namespace Facebook.Unity
 
         public static void Clear()
         {
-            Users.Clear(); Requests.Clear(); Sent.Clear(); Posts.Clear();
-            DialogPicks = null; LoginCancels = false; nextId = 1000;
+            Users.Clear(); Requests.Clear(); Sent.Clear();
+            DialogPicks = null; nextId = 1000;
             AccessToken.CurrentAccessToken = null;
-            Player("100", "Player");
-        }
-
-        public static void Player(string id, string name)
-        {
-            User u = Add(id, name, true);
-            PlayerId = u.Id;
-            var token = AccessToken.CurrentAccessToken;
-            if (token != null) token.UserId = id;
+            PlayerId = Add("100", "Player", true).Id;
         }
 
         public static void AddFriend(string id, string name, bool installed)
@@ -120,7 +110,6 @@ namespace Facebook.Unity
             }
             else if (method == HttpMethod.POST)
             {
-                Posts.Add(query + " " + Json.Serialize(form));
                 answer = new Dictionary<string, object> { { "id", "post_" + nextId++ } };
             }
             else if (Users.ContainsKey(who))

@@ -1,5 +1,4 @@
 // Stand-in for Facebook.MiniJSON: hands on to Newtonsoft.Json; gives Dictionary<string,object>, List<object>, long, double, string, bool.
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;

@@ -7,12 +7,12 @@ namespace GameAnalyticsSDK
 {
     public class GA_Progression
     {
-        public enum GAProgressionStatus { Undefined, GAProgressionStatusStart, GAProgressionStatusComplete, GAProgressionStatusFail }
+        public enum GAProgressionStatus { GAProgressionStatusStart = 1, GAProgressionStatusComplete, GAProgressionStatusFail }
     }
 
     public class GA_Resource
     {
-        public enum GAResourceFlowType { Undefined, GAResourceFlowTypeSource, GAResourceFlowTypeSink }
+        public enum GAResourceFlowType { GAResourceFlowTypeSource = 1, GAResourceFlowTypeSink }
     }
 
     public static class GameAnalytics

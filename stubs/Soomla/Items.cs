@@ -1,13 +1,12 @@
 // Stand-in for the Soomla Store SDK's item model: currencies, goods, packs, purchase types, market items, store assets.
-using System.Collections.Generic;
 using System.Globalization;
 
 namespace Soomla
 {
     public abstract class SoomlaEntity<T>
     {
-        public string Name, Description, ID;
-        protected SoomlaEntity(string name, string description, string id) { Name = name; Description = description; ID = id; }
+        public string Name, ID;
+        protected SoomlaEntity(string name, string description, string id) { Name = name; ID = id; }
     }
 }
 
@@ -65,12 +64,7 @@ namespace Soomla.Store
         }
     }
 
-    public class VirtualCategory
-    {
-        public string Name;
-        public List<string> GoodItemIds;
-        public VirtualCategory(string name, List<string> goodItemIds) { Name = name; GoodItemIds = goodItemIds; }
-    }
+    public class VirtualCategory { }
 
     public abstract class PurchaseType { }
 

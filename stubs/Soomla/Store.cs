@@ -60,17 +60,15 @@ namespace Soomla.Store
     public static class StoreInfo
     {
         internal static readonly Dictionary<string, VirtualItem> All = new Dictionary<string, VirtualItem>();
-        public static List<VirtualCurrency> Currencies = new List<VirtualCurrency>();
         public static List<VirtualGood> Goods = new List<VirtualGood>();
-        public static List<VirtualCurrencyPack> CurrencyPacks = new List<VirtualCurrencyPack>();
 
         internal static void Register(IStoreAssets assets)
         {
             All.Clear();
-            Currencies = assets == null ? new List<VirtualCurrency>() : assets.GetCurrencies().ToList();
+            var currencies = assets == null ? new List<VirtualCurrency>() : assets.GetCurrencies().ToList();
             Goods = assets == null ? new List<VirtualGood>() : assets.GetGoods().ToList();
-            CurrencyPacks = assets == null ? new List<VirtualCurrencyPack>() : assets.GetCurrencyPacks().ToList();
-            foreach (VirtualItem i in Currencies.Cast<VirtualItem>().Concat(Goods).Concat(CurrencyPacks)) All[i.ItemId] = i;
+            var currencyPacks = assets == null ? new List<VirtualCurrencyPack>() : assets.GetCurrencyPacks().ToList();
+            foreach (VirtualItem i in currencies.Cast<VirtualItem>().Concat(Goods).Concat(currencyPacks)) All[i.ItemId] = i;
         }
 
         public static VirtualItem GetItemByItemId(string itemId)

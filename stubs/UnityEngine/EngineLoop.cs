@@ -314,7 +314,6 @@ public sealed class WaitForEndOfFrame : YieldInstruction { }
 public class AsyncOperation : YieldInstruction
 {
     public bool isDone { get; internal set; }
-    public float progress => isDone ? 1 : 0;
 }
 public sealed class Coroutine : YieldInstruction
 {
@@ -337,6 +336,4 @@ public abstract class CustomYieldInstruction : IEnumerator
 public static class Time
 {
     public static float deltaTime => EngineLoop.dt;
-    public static float time => EngineLoop.Now;
-    public static int frameCount => EngineLoop.frameCount;
 }

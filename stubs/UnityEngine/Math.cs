@@ -15,10 +15,7 @@ public struct Vector2
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
     public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static Vector2 operator *(float d, Vector2 a) => a * d;
     public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-    public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
     public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
@@ -33,7 +30,6 @@ public struct Vector3
     public static Vector3 zero => new Vector3(0, 0, 0);
     public static Vector3 one => new Vector3(1, 1, 1);
     public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-    public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -41,12 +37,7 @@ public struct Vector3
     public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
     public override int GetHashCode() => HashCode.Combine(x, y, z);
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
@@ -108,13 +99,11 @@ public struct Color32
     public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
     static byte B(float f) => (byte)MathF.Round(Mathf.Clamp01(f) * 255);
     public static implicit operator Color32(Color c) => new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
-    public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 }
 
 public struct Bounds
 {
-    public Vector3 center, size;
-    public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+    public Vector3 size;
 }
 
 public static class Mathf
@@ -123,14 +112,10 @@ public static class Mathf
     public static int Abs(int v) => Math.Abs(v);
     public static float Abs(float v) => MathF.Abs(v);
     public static int Min(int a, int b) => Math.Min(a, b);
-    public static float Min(float a, float b) => MathF.Min(a, b);
     public static int Max(int a, int b) => Math.Max(a, b);
-    public static float Max(float a, float b) => MathF.Max(a, b);
-    public static float Sqrt(float v) => MathF.Sqrt(v);
     public static float Atan2(float y, float x) => MathF.Atan2(y, x);
     public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
     public static float Clamp01(float v) => Math.Clamp(v, 0, 1);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float Repeat(float t, float len) => Clamp(t - MathF.Floor(t / len) * len, 0, len);
     public static float PingPong(float t, float len) => len - MathF.Abs(Repeat(t, len * 2) - len);
     public static int RoundToInt(float v) => (int)MathF.Round(v);

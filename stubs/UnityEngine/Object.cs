@@ -25,7 +25,6 @@ public class Object
         var go = obj as GameObject ?? (obj as Component)?.gameObject;
         if (go != null) go.transform.root.gameObject.keep = true;
     }
-    public static Object Instantiate(Object original) => Clone(original, null, null);
     public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation);
     public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
     public static T FindObjectOfType<T>() where T : Object =>
@@ -132,7 +131,6 @@ public sealed class GameObject : Object
         components.Add(transform);
         EngineLoop.objects.Add(this);
     }
-    public GameObject(string name, params Type[] types) : this(name) { foreach (var t in types) AddComponent(t); }
     public bool CompareTag(string t) => tag == t;
     public bool activeSelf => selfActive;
     public bool activeInHierarchy => !destroyed && selfActive && (transform._parent == null || transform._parent.gameObject.activeInHierarchy);

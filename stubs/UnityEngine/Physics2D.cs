@@ -9,20 +9,18 @@ public class Rigidbody2D : Component
     internal Vector2 force;
     public Vector2 velocity { get; set; }
     public bool isKinematic { get; set; }
-    public bool simulated { get; set; } = true;
     public float gravityScale { get; set; } = 1;
     public float mass { get; set; } = 1;
     // Forces gather here; the next physics step adds force * dt / mass to velocity.
     public void AddForce(Vector2 f) { force += f; }
-    internal bool Dynamic => !isKinematic && simulated;
+    internal bool Dynamic => !isKinematic;
 }
 
 public class Collider2D : Behaviour
 {
     public bool isTrigger { get; set; }
-    public Vector2 offset { get; set; }
     public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
-    internal Vector2 Center => transform.TransformPoint(offset);
+    internal Vector2 Center => transform.TransformPoint(Vector3.zero);
     internal float Scale { get { var s = transform.lossyScale; return Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
 }
 
@@ -41,9 +39,7 @@ public class BoxCollider2D : Collider2D
 public class Collision2D
 {
     public Collider2D collider { get; internal set; }
-    public Rigidbody2D rigidbody { get; internal set; }
     public GameObject gameObject => collider.gameObject;
-    public Transform transform => collider.transform;
 }
 
 public static class Physics2D
@@ -88,8 +84,8 @@ public static class Physics2D
                 if (trigger) { Send(a.go, "OnTriggerEnter2D", b); Send(b.go, "OnTriggerEnter2D", a); }
                 else
                 {
-                    Send(a.go, "OnCollisionEnter2D", new Collision2D { collider = b, rigidbody = rb });
-                    Send(b.go, "OnCollisionEnter2D", new Collision2D { collider = a, rigidbody = ra });
+                    Send(a.go, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Send(b.go, "OnCollisionEnter2D", new Collision2D { collider = a });
                 }
             }
         contacts = now;

@@ -10,9 +10,9 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 namespace UnityEngine;
 
-public enum KeyCode { None = 0, Escape = 27 }
+public enum KeyCode { Escape = 27 }
 public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
-public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
 public static class Input
 {
@@ -71,7 +71,6 @@ public static class Resources
 {
     public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
     public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-    public static Object Load(string path) => Load(path, typeof(Object));
     public static Object Load(string path, Type type)
     {
         var full = Path.Combine(Root, path);
@@ -112,7 +111,6 @@ public static class Application
     public static readonly List<string> OpenedUrls = new List<string>();
     public static bool QuitRequested { get; set; }
     static string Dir(string p) { Directory.CreateDirectory(p); return p; }
-    public static string persistentDataPath => Dir(PlayerPrefs.DataFolder);
     public static string temporaryCachePath => Dir(Path.Combine(PlayerPrefs.DataFolder, "cache"));
     public static string dataPath => Dir(Path.Combine(PlayerPrefs.DataFolder, "data"));
     public static void OpenURL(string url) => OpenedUrls.Add(url);
@@ -168,7 +166,6 @@ public class WWW : CustomYieldInstruction, IDisposable
     public string text => Encoding.UTF8.GetString(bytes);
     public Texture2D texture => new Texture2D { name = url };
     public override bool keepWaiting => !done;
-    public WWW(string url) : this(url, null, null) { }
     public WWW(string url, byte[] postData, Dictionary<string, string> headers)
     {
         this.url = url;

@@ -5,9 +5,9 @@ using System.Linq;
 using System.Text;
 namespace UnityEngine;
 
-public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
+public enum FilterMode { Bilinear = 1 }
+public enum TextureWrapMode { Repeat = 0 }
+public enum TextAlignment { Center = 1 }
 
 public static class Screen
 {
@@ -48,12 +48,11 @@ public class MeshRenderer : Renderer { }
 public class SpriteRenderer : Renderer
 {
     public Sprite sprite { get; set; }
-    public Color color { get; set; } = Color.white;
 }
 
 public class Sprite : Object
 {
-    public Bounds bounds { get; set; } = new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+    public Bounds bounds { get; set; } = new Bounds { size = new Vector3(1, 1, 0) };
 }
 
 public class Texture : Object
@@ -66,11 +65,7 @@ public class Texture : Object
     public float mipMapBias { get; set; }
 }
 
-public class Texture2D : Texture
-{
-    public Texture2D() { }
-    public Texture2D(int width, int height) { this.width = width; this.height = height; }
-}
+public class Texture2D : Texture { }
 
 public class TextMesh : Component
 {
@@ -85,8 +80,7 @@ public class TextAsset : Object
 {
     public byte[] bytes { get; }
     public string text => Encoding.UTF8.GetString(bytes);
-    public TextAsset() : this("") { }
-    public TextAsset(string text) { bytes = Encoding.UTF8.GetBytes(text); }
+    public TextAsset() : this(new byte[0]) { }
     public override string ToString() => text;
     public TextAsset(byte[] bytes) { this.bytes = bytes; }
 }
@@ -98,10 +92,7 @@ public abstract class StateMachineBehaviour : ScriptableObject
     public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
 }
 
-public class RuntimeAnimatorController : Object
-{
-    public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
-}
+public class RuntimeAnimatorController : Object { }
 
 public struct AnimatorStateInfo
 {
@@ -117,12 +108,7 @@ public class Animator : Behaviour
     public string State { get; private set; }
     public RuntimeAnimatorController runtimeAnimatorController { get; set; }
     public void Play(string state) => Play(state, -1);
-    public void Play(string state, int layer)
-    {
-        State = state;
-        foreach (var b in runtimeAnimatorController?.behaviours.ToArray() ?? new StateMachineBehaviour[0])
-            b.OnStateEnter(this, new AnimatorStateInfo(state), Math.Max(layer, 0));
-    }
+    public void Play(string state, int layer) => State = state;
     public void SetTrigger(string name) => Triggers.Add(name);
     public void SetBool(string name, bool v) => Parameters[name] = v;
     public void SetFloat(string name, float v) => Parameters[name] = v;
@@ -141,8 +127,7 @@ public class AudioSource : Behaviour
     public AudioClip clip { get; set; }
     public float volume { get; set; } = 1;
     public bool loop { get; set; }
-    public bool isPlaying { get; private set; }
-    public void Play() { isPlaying = clip != null; if (clip != null) Played.Add(clip.name); }
+    public void Play() { if (clip != null) Played.Add(clip.name); }
 }
 
 public class Canvas : Behaviour

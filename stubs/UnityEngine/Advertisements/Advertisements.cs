@@ -1,6 +1,5 @@
 // Stand-in for Unity Ads (UnityEngine.Advertisements): always ready, every ad counts as watched.
 using System;
-using System.Collections.Generic;
 namespace UnityEngine.Advertisements;
 
 public enum ShowResult { Failed = 0, Skipped = 1, Finished = 2 }
@@ -12,11 +11,9 @@ public class ShowOptions
 
 public static class Advertisement
 {
-    public static readonly List<string> Shown = new List<string>();
     public static bool IsReady(string placementId) => true;
     public static void Show(string placementId = null, ShowOptions options = null)
     {
-        Shown.Add(placementId);
         options?.resultCallback?.Invoke(ShowResult.Finished);
     }
 }

@@ -5,8 +5,7 @@ public abstract class Graphic : MonoBehaviour
 {
     public Color color { get; set; } = Color.white;
     public bool raycastTarget { get; set; } = true;
-    public int DirtyCount { get; private set; }
-    public void SetAllDirty() => DirtyCount++;
+    public void SetAllDirty() { }
     internal override void OnAttached() => gameObject.AddComponent(typeof(RectTransform));
 }
 
