@@ -20,11 +20,6 @@ public class SettingsScript : MonoBehaviour
 			isNotificationsEnabled = isOn;
 	}
 
-	static int GetInt(string key, int defaultValue)
-	{
-		return PlayerPrefs.GetInt(key, defaultValue);
-	}
-
 	static void SetInt(string key, int value)
 	{
 		PlayerPrefs.SetInt(key, value);
@@ -32,29 +27,29 @@ public class SettingsScript : MonoBehaviour
 	}
 
 	// 0 locked, 1 offered, 2 declined, 3 bought.
-	public static int Discount30 { get { return GetInt("Discount30", 0); } set { SetInt("Discount30", value); } }
-	public static int Discount40 { get { return GetInt("Discount40", 0); } set { SetInt("Discount40", value); } }
-	public static int Discount50 { get { return GetInt("Discount50", 0); } set { SetInt("Discount50", value); } }
+	public static int Discount30 { get { return PlayerPrefs.GetInt("Discount30", 0); } set { SetInt("Discount30", value); } }
+	public static int Discount40 { get { return PlayerPrefs.GetInt("Discount40", 0); } set { SetInt("Discount40", value); } }
+	public static int Discount50 { get { return PlayerPrefs.GetInt("Discount50", 0); } set { SetInt("Discount50", value); } }
 
 	// 1 puts the promo dialog in the start-up rotation.
-	public static int ShowPromo { get { return GetInt("ShowPromo", 1); } set { SetInt("ShowPromo", value); } }
+	public static int ShowPromo { get { return PlayerPrefs.GetInt("ShowPromo", 1); } set { SetInt("ShowPromo", value); } }
 
 	// Social rewards: 0 not claimed yet, 1 claimed.
-	public static int IsFacebookLike { get { return GetInt("IsFacebookLike", 0); } set { SetInt("IsFacebookLike", value); } }
-	public static int IsGoogleLike { get { return GetInt("IsGoogleLike", 0); } set { SetInt("IsGoogleLike", value); } }
-	public static int IsTwitterFolow { get { return GetInt("IsTwitterFolow", 0); } set { SetInt("IsTwitterFolow", value); } }
-	public static int IsTwitterConnected { get { return GetInt("IsTwitterConnected", 0); } set { SetInt("IsTwitterConnected", value); } }
+	public static int IsFacebookLike { get { return PlayerPrefs.GetInt("IsFacebookLike", 0); } set { SetInt("IsFacebookLike", value); } }
+	public static int IsGoogleLike { get { return PlayerPrefs.GetInt("IsGoogleLike", 0); } set { SetInt("IsGoogleLike", value); } }
+	public static int IsTwitterFolow { get { return PlayerPrefs.GetInt("IsTwitterFolow", 0); } set { SetInt("IsTwitterFolow", value); } }
+	public static int IsTwitterConnected { get { return PlayerPrefs.GetInt("IsTwitterConnected", 0); } set { SetInt("IsTwitterConnected", value); } }
 
 	// Rotation cursors of PromptDialogManager.
-	public static int LastStartDialog { get { return GetInt("LastStartDialog", 0); } set { SetInt("LastStartDialog", value); } }
-	public static int LastSoftDialog { get { return GetInt("LastSoftDialog", 0); } set { SetInt("LastSoftDialog", value); } }
-	public static int LastDicountDialog { get { return GetInt("LastDicountDialog", 0); } set { SetInt("LastDicountDialog", value); } }
-	public static int LastSecondDialog { get { return GetInt("LastSecondDialog", 0); } set { SetInt("LastSecondDialog", value); } }
-	public static int LatestStartDialog { get { return GetInt("LatestStartDialog", 0); } set { SetInt("LatestStartDialog", value); } }
+	public static int LastStartDialog { get { return PlayerPrefs.GetInt("LastStartDialog", 0); } set { SetInt("LastStartDialog", value); } }
+	public static int LastSoftDialog { get { return PlayerPrefs.GetInt("LastSoftDialog", 0); } set { SetInt("LastSoftDialog", value); } }
+	public static int LastDicountDialog { get { return PlayerPrefs.GetInt("LastDicountDialog", 0); } set { SetInt("LastDicountDialog", value); } }
+	public static int LastSecondDialog { get { return PlayerPrefs.GetInt("LastSecondDialog", 0); } set { SetInt("LastSecondDialog", value); } }
+	public static int LatestStartDialog { get { return PlayerPrefs.GetInt("LatestStartDialog", 0); } set { SetInt("LatestStartDialog", value); } }
 
 	public static bool isNotificationsEnabled
 	{
-		get { return GetInt("isNotificationsEnabled", 1) == 1; }
+		get { return PlayerPrefs.GetInt("isNotificationsEnabled", 1) == 1; }
 		set
 		{
 			SetInt("isNotificationsEnabled", value ? 1 : 0);
@@ -76,8 +71,8 @@ public class SettingsScript : MonoBehaviour
 		}
 	}
 
-	public static bool IsInviteFriendNotificationsSended { get { return GetInt("IsInviteFriendNotificationsSended", 1) == 1; } set { SetInt("IsInviteFriendNotificationsSended", value ? 1 : 0); } }
-	public static bool IsDailyVideoNotificationEnabled { get { return GetInt("IsDailyVideoNotificationEnabled", 1) == 1; } set { SetInt("IsDailyVideoNotificationEnabled", value ? 1 : 0); } }
-	public static bool IsNew25LevelsNotificationEnabled { get { return GetInt("IsNew25LevelsNotificationEnabled", 1) == 1; } set { SetInt("IsNew25LevelsNotificationEnabled", value ? 1 : 0); } }
-	public static bool IsDiscountsNotificationEnabled { get { return GetInt("IsDiscountsNotificationEnabled", 1) == 1; } set { SetInt("IsDiscountsNotificationEnabled", value ? 1 : 0); } }
+	public static bool IsInviteFriendNotificationsSended { get { return PlayerPrefs.GetInt("IsInviteFriendNotificationsSended", 1) == 1; } set { SetInt("IsInviteFriendNotificationsSended", value ? 1 : 0); } }
+	public static bool IsDailyVideoNotificationEnabled { get { return PlayerPrefs.GetInt("IsDailyVideoNotificationEnabled", 1) == 1; } set { SetInt("IsDailyVideoNotificationEnabled", value ? 1 : 0); } }
+	public static bool IsNew25LevelsNotificationEnabled { get { return PlayerPrefs.GetInt("IsNew25LevelsNotificationEnabled", 1) == 1; } set { SetInt("IsNew25LevelsNotificationEnabled", value ? 1 : 0); } }
+	public static bool IsDiscountsNotificationEnabled { get { return PlayerPrefs.GetInt("IsDiscountsNotificationEnabled", 1) == 1; } set { SetInt("IsDiscountsNotificationEnabled", value ? 1 : 0); } }
 }
