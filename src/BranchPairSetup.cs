@@ -35,4 +35,12 @@ public class BranchPairSetup : MonoBehaviour
 		if (isHere)
 			theifDwarf.position = levelIcons[index].transform.position;
 	}
+
+	// Level icon button; locked levels do nothing.
+	public void _OnLevelClick(int index)
+	{
+		int level = firstLevel + index;
+		if (LevelPrefs.GetLevel(level) != null)
+			LevelSelectController.ShowPlayDialog(level);
+	}
 }

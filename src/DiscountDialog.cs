@@ -45,7 +45,7 @@ public class DiscountDialog : MonoBehaviour {
 			purchaseNewItem.Init (StoreAssets.DISCOUNT_COINS_PACK3, OnPurchaseSuccess);
 
 		} else if (discount == DiscountType.DISCOUNT_40) {
-			purchaseOldItem.Init (StoreAssets.COINS_PACK3, () => { return;});
+			purchaseOldItem.Init (StoreAssets.COINS_PACK4, () => { return;});
 			purchaseNewItem.Init (StoreAssets.DISCOUNT_COINS_PACK4, OnPurchaseSuccess);
 
 		} else if (discount == DiscountType.DISCOUNT_50) {

@@ -474,6 +474,9 @@ public class NotificationManager : MonoBehaviour
         CancelNotification((int)NotificationType.Sales2Days);
         CancelNotification((int)NotificationType.Sales5Days);
         CancelNotification((int)NotificationType.Sales7Days);
+        CancelNotification((int)NotificationType.Sales12hours2Days);
+        CancelNotification((int)NotificationType.Sales12hours5Days);
+        CancelNotification((int)NotificationType.Sales12hours7Days);
     }
 
     /// <summary>

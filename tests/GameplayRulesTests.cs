@@ -23,6 +23,16 @@ public class GameplayRulesTests : GameTest
 		Assert.Equal(points + bonus, game.Score);
 	}
 
+	// The built-in levels reach the first gate; the ones after it come from the levels server.
+	[Fact]
+	public void BuiltInLevels_ReachTheFirstGate()
+	{
+		for (int n = 1; n <= 25; n++)
+		{
+			Assert.NotEmpty(LevelEntity.LoadLevel(n).Bubbles);
+		}
+	}
+
 	// In play: each shot that pops raises the combo, a shot that pops nothing resets it.
 	[Fact]
 	public void Combo_GrowsWithEachPoppingShot_AndAMissResetsIt()

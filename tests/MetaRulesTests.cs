@@ -72,6 +72,8 @@ public class MetaRulesTests : MetaTest
 		Assert.Equal(650, Coins);
 		Dialog<FadeMenuScript>("MonetisationDialog")._CloseDialog();
 		Assert.Equal(new[] { "50 $0.99", "120 $1.99", "650 $9.99", "1400 $19.99", "3750 $49.99", "300 $3.49" }, Packs(OpenStore()));
+		Show("Discount40Dialog");
+		Assert.Equal(new[] { "650 $5.99", "650 $9.99" }, Packs(Children<CoinPurchaseItemScript>(Dialog<DiscountDialog>("Discount40Dialog"))));
 		NoErrors();
 	}
 

@@ -1,5 +1,7 @@
-// Stand-in for the Facebook Unity SDK: plain login as the local player; Graph calls and app requests answered from FakeGraph.
+// Stand-in for the Facebook Unity SDK: plain login as the local player, kept on the device (the data folder)
+// as the SDK keeps its access token; Graph calls and app requests answered from FakeGraph.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Facebook.MiniJSON;
 
@@ -37,8 +39,11 @@ namespace Facebook.Unity
     {
         public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 
+        static string TokenFile { get { return Path.Combine(UnityEngine.PlayerPrefs.DataFolder, "facebook_token"); } }
+
         public static void Init(InitDelegate onInitComplete = null)
         {
+            AccessToken.CurrentAccessToken = File.Exists(TokenFile) ? new AccessToken() : null;
             if (onInitComplete != null) onInitComplete();
         }
 
@@ -46,6 +51,8 @@ namespace Facebook.Unity
         {
             var r = new FBResult();
             AccessToken.CurrentAccessToken = new AccessToken();
+            Directory.CreateDirectory(UnityEngine.PlayerPrefs.DataFolder);
+            File.WriteAllText(TokenFile, "token_" + FakeGraph.PlayerId);
             r.RawResult = Json.Serialize(new Dictionary<string, object> { { "user_id", FakeGraph.PlayerId }, { "access_token", "token_" + FakeGraph.PlayerId } });
             if (callback != null) callback(r);
         }

@@ -58,7 +58,7 @@ namespace Facebook.Unity
 
         static Dictionary<string, object> Picture(string id)
         {
-            return new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", "http://localhost/avatars/" + id + ".png" }, { "is_silhouette", false } } } };
+            return new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", "http://graph.facebook.example/avatars/" + id + ".png" }, { "is_silhouette", false } } } };
         }
 
         static IEnumerable<User> FriendsOf(string id) { return Users[id].Friends.Select(f => Users[f]); }
