@@ -9,7 +9,10 @@ using GameAnalyticsSDK;
 /// </summary>
 public class AnalyticsManager : MonoBehaviour
 {
-    public static class Category { public const string GamePlay = "GamePlay"; }
+    public static class Category
+    {
+        public const string GamePlay = "GamePlay";
+    }
 
     public static AnalyticsManager Instance { get; private set; }
 

@@ -99,8 +99,8 @@ public class BasePrefs
     }
 
     /// <summary>
-    /// Allows only the root type, its array and generic arguments, serialized fields and base
-    /// types.
+    /// Allows only the root type, its array and generic arguments, serialized fields and base types,
+    /// and arrays and System.Collections.Generic types (List, Dictionary, their pairs) built from them.
     /// </summary>
     private sealed class ExpectedTypeBinder : SerializationBinder
     {

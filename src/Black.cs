@@ -1,8 +1,10 @@
-// Goes with a shot that touches it.
+/// <summary>
+/// Goes with a shot that touches it.
+/// </summary>
 public class Black : Bubble
 {
-	public void Apply()
-	{
-		Touch();
-	}
+    public void Apply()
+    {
+        Touch();
+    }
 }

@@ -1,21 +1,23 @@
 using System.Collections.Generic;
 
-// A board bubble carrying a power that fires when a shot or a chained blast reaches it.
+/// <summary>
+/// A board bubble carrying a power that fires when a shot or a chained blast reaches it.
+/// </summary>
 public class BoardAbility : Bubble
 {
-	public bool IsAddedToRange;
-	public bool IsAddedToEmulation;
+    public bool IsAddedToRange;
+    public bool IsAddedToEmulation;
 
-	public DestroyRange ApplyAbility(BubbleHolder self, List<BubbleHolder> board)
-	{
-		IsAddedToRange = true;
-		GetPower().StartPower();
-		return GetPower().Apply(self, board) ?? DestroyRange.Empty();
-	}
+    public DestroyRange ApplyAbility(BubbleHolder self, List<BubbleHolder> board)
+    {
+        IsAddedToRange = true;
+        GetPower().StartPower();
+        return GetPower().Apply(self, board) ?? DestroyRange.Empty();
+    }
 
-	public List<BubbleHolder> ApplyAbilityEmulation(BubbleHolder self, List<BubbleHolder> board)
-	{
-		IsAddedToEmulation = true;
-		return GetPower().ApplyEmulation(self, board);
-	}
+    public List<BubbleHolder> ApplyAbilityEmulation(BubbleHolder self, List<BubbleHolder> board)
+    {
+        IsAddedToEmulation = true;
+        return GetPower().ApplyEmulation(self, board);
+    }
 }

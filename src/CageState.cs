@@ -1,5 +1,5 @@
 public enum CageState
 {
-	OPENED,
-	CLOSED
+    OPENED,
+    CLOSED
 }

@@ -1,4 +1,4 @@
 public enum EventLifeTake
 {
-	Levels
+    Levels
 }

@@ -1,33 +1,39 @@
 using UnityEngine;
 
-// The dialog every scene uses: shown and hidden through the navigation stack.
+/// <summary>
+/// The dialog every scene uses: shown and hidden through the navigation stack.
+/// </summary>
 public class FadeMenuScript : TPDialog
 {
-	protected virtual void Awake()
-	{
-	}
+    protected virtual void Awake()
+    {
+    }
 
-	public override void Activate()
-	{
-		gameObject.SetActive(true);
-	}
+    public override void Activate()
+    {
+        gameObject.SetActive(true);
+    }
 
-	public override void Disable()
-	{
-		gameObject.SetActive(false);
-		TryToUnpauseGame();
-	}
+    public override void Disable()
+    {
+        gameObject.SetActive(false);
+        TryToUnpauseGame();
+    }
 
-	// Close button.
-	public void _CloseDialog()
-	{
-		CloseDialog();
-	}
+    /// <summary>
+    /// Close button.
+    /// </summary>
+    public void _CloseDialog()
+    {
+        CloseDialog();
+    }
 
-	public void TryToUnpauseGame()
-	{
-		GameplayController gameplay = FindObjectOfType<GameplayController>();
-		if (gameplay != null)
-			gameplay.gamePaused = false;
-	}
+    public void TryToUnpauseGame()
+    {
+        GameplayController gameplay = FindObjectOfType<GameplayController>();
+        if (gameplay != null)
+        {
+            gameplay.gamePaused = false;
+        }
+    }
 }

@@ -1,7 +1,7 @@
 public class FireGift : Gift
 {
-	public override void Apply()
-	{
-		TurnBullet(18);
-	}
+    public override void Apply()
+    {
+        TurnBullet(18);
+    }
 }

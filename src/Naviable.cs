@@ -1,5 +1,5 @@
 public interface Naviable
 {
-	void Go();
-	bool Back();
+    void Go();
+    bool Back();
 }

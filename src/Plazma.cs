@@ -1,9 +1,11 @@
-// Clears its row (the blue god's power).
+/// <summary>
+/// Clears its row (the blue god's power).
+/// </summary>
 public class Plazma : BoardAbility
 {
-	protected override void Awake()
-	{
-		base.Awake();
-		SetPower(typeof(BlueDwarfGod));
-	}
+    protected override void Awake()
+    {
+        base.Awake();
+        SetPower(typeof(BlueDwarfGod));
+    }
 }

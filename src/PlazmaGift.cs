@@ -1,7 +1,7 @@
 public class PlazmaGift : Gift
 {
-	public override void Apply()
-	{
-		TurnBullet(37);
-	}
+    public override void Apply()
+    {
+        TurnBullet(37);
+    }
 }

@@ -1,7 +1,7 @@
 public class PlusGift : Gift
 {
-	public override void Apply()
-	{
-		PlusShots();
-	}
+    public override void Apply()
+    {
+        PlusShots();
+    }
 }

@@ -1,4 +1,6 @@
-// Rainbow bullet: takes the colour group of every neighbour it lands by (ShootImpact).
+/// <summary>
+/// Rainbow bullet: takes the colour group of every neighbour it lands by (ShootImpact).
+/// </summary>
 public class Rainbow : Bubble
 {
 }

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 
-
 /// <summary>
 /// Keeps which invite rows are ticked; rows added later take the select-all toggle's current state.
 /// </summary>

@@ -1,4 +1,6 @@
-// Colourless and inert: it goes only by falling or by powers.
+/// <summary>
+/// Colourless and inert: it goes only by falling or by powers.
+/// </summary>
 public class Solid : Bubble
 {
 }

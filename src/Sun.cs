@@ -1,8 +1,8 @@
 public class Sun : BoardAbility
 {
-	protected override void Awake()
-	{
-		base.Awake();
-		SetPower(typeof(SunPower));
-	}
+    protected override void Awake()
+    {
+        base.Awake();
+        SetPower(typeof(SunPower));
+    }
 }

@@ -1,7 +1,7 @@
 public class SunGift : Gift
 {
-	public override void Apply()
-	{
-		TurnBullet(38);
-	}
+    public override void Apply()
+    {
+        TurnBullet(38);
+    }
 }

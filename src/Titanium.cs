@@ -1,4 +1,6 @@
-// A shot that touches it is destroyed (ShootImpact).
+/// <summary>
+/// A shot that touches it is destroyed (ShootImpact).
+/// </summary>
 public class Titanium : Bubble
 {
 }
