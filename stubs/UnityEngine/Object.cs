@@ -168,6 +168,9 @@ public sealed class GameObject : Object
         return c;
     }
     public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
+    public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+    public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
+        !includeInactive && !activeInHierarchy ? new T[0] : GetComponents<T>().Concat(transform.children.SelectMany(ch => ch.go.GetComponentsInChildren<T>(includeInactive))).ToArray();
     public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
     public T GetComponentInChildren<T>(bool includeInactive = false)
     {

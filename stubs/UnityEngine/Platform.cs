@@ -71,6 +71,8 @@ public static class Resources
 {
     public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
     public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+    // Every object of the loaded scenes, active or not.
+    public static T[] FindObjectsOfTypeAll<T>() where T : Object => EngineLoop.objects.SelectMany(g => g.components.Prepend<Object>(g)).OfType<T>().ToArray();
     public static Object Load(string path, Type type)
     {
         var full = Path.Combine(Root, path);
