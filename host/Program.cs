@@ -221,6 +221,11 @@ public static class Program
 		return b == null ? "-" : BubbleFactory.IdDict.TryGetValue(b.ID, out string code) ? code : b.ID.ToString();
 	}
 
+	static string Notice(string id)
+	{
+		return Enum.IsDefined(typeof(NotificationType), int.Parse(id)) ? ((NotificationType)int.Parse(id)).ToString() : id;
+	}
+
 	static string Name(Position cell)
 	{
 		return (cell.GetX() + 1) + " " + -cell.GetY();
@@ -269,13 +274,28 @@ public static class Program
 			var goods = Enum.GetValues<PowerType>().Select(t => (t, n: CreditsManager.Instance.GetItemBalance(Power.Get(t)))).Where(g => g.n > 0);
 			if (goods.Any()) s.AppendLine("goods " + string.Join(" ", goods.Select(g => g.t + ":" + g.n)));
 		}
+		BottomLeftCanvas badges = UnityEngine.Object.FindObjectOfType<BottomLeftCanvas>();
+		if (badges != null) s.AppendLine("badges: messages " + badges.messagesCountText.text + "  achievements " + badges.achievementsText.text);
 		NaviDialog dialog = Navigate.HasOpenedDialog() ? Navigate.GetLastDialog() : null;
 		if (dialog != null)
 		{
 			s.AppendLine("dialog: " + dialog);
-			foreach (Text text in dialog.Dialog().gameObject.GetComponentsInChildren<Text>())
-				if (!string.IsNullOrEmpty(text.text)) s.AppendLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
+			foreach (Component c in dialog.Dialog().gameObject.GetComponentsInChildren<Component>())
+			{
+				if (c is Text text && !string.IsNullOrEmpty(text.text)) s.AppendLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
+				if (c is Toggle toggle) s.AppendLine("  " + toggle.name + ": " + (toggle.isOn ? "on" : "off"));
+			}
 		}
+		// What the device did since the last screen: notifications, sounds, links opened.
+		var set = AndroidJavaObject.Calls.Where(c => c[1].StartsWith("Set") && c[1].EndsWith("Notification")).Select(c => Notice(c[2]));
+		var cancelled = AndroidJavaObject.Calls.Where(c => c[1] == "CancelNotification").Select(c => Notice(c[2]));
+		if (set.Any()) s.AppendLine("notifications set: " + string.Join(" ", set.Distinct()));
+		if (cancelled.Any()) s.AppendLine("notifications cancelled: " + string.Join(" ", cancelled.Distinct()));
+		if (AudioSource.Played.Count > 0) s.AppendLine("sounds: " + string.Join(" ", AudioSource.Played.Distinct()));
+		foreach (string url in Application.OpenedUrls) s.AppendLine("opened: " + url);
+		AndroidJavaObject.Calls.Clear();
+		AudioSource.Played.Clear();
+		Application.OpenedUrls.Clear();
 		foreach (BaseTutorial tutorial in UnityEngine.Object.FindObjectsOfType<BaseTutorial>())
 			if (tutorial.transform.GetChild(0).gameObject.activeSelf) s.AppendLine("tutorial: " + tutorial.name + " (its button: press " + tutorial.name + " DoAction)");
 		GameplayController play = UnityEngine.Object.FindObjectOfType<GameplayController>();

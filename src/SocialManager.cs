@@ -181,13 +181,6 @@ public class SocialManager : MonoBehaviour
         {
             return;
         }
-        try
-        {
-            FB.API("me/feed", HttpMethod.POST, null, new Dictionary<string, string> { { "message", "I opened a new stage!" } });
-        }
-        catch (Exception e)
-        {
-            Debug.LogWarning("PublishStageCompletion failed: " + e.Message);
-        }
+        FB.API("me/feed", HttpMethod.POST, null, new Dictionary<string, string> { { "message", "I opened a new stage!" } });
     }
 }

@@ -50,11 +50,6 @@ public class StoreAssets : IStoreAssets
         return new VirtualCurrencyPack(coins + " Coins", "", id, coins, COIN_CURRENCY_ITEM_ID, new PurchaseWithMarket(id, price));
     }
 
-    public int GetVersion()
-    {
-        return 1;
-    }
-
     public VirtualCurrency[] GetCurrencies()
     {
         return new VirtualCurrency[] { COIN_CURRENCY };
@@ -82,11 +77,6 @@ public class StoreAssets : IStoreAssets
     public VirtualCurrencyPack[] GetCurrencyPacks()
     {
         return currencyPacks;
-    }
-
-    public VirtualCategory[] GetCategories()
-    {
-        return new VirtualCategory[0];
     }
 
     /// <summary>

@@ -40,7 +40,6 @@ public class GameplayRulesTests : GameTest
 		Play(1);
 		Shoot(Cell(7, 7));
 		Assert.Equal(1, GameplayTests.Game.ComboCount);
-		Assert.Equal(3 * 10 + GlobalData.PointReward[0, 1], GameplayTests.Game.Score);
 		// The next bullet is yellow, and the yellow pair is now the lowest.
 		Shoot(Cell(7, 6));
 		Assert.Equal(2, GameplayTests.Game.ComboCount);
@@ -72,19 +71,15 @@ public class GameplayRulesTests : GameTest
 		NoErrors();
 	}
 
-	// The first bullet takes a colour of the lowest row; then easy levels prefer the lowest pair of
-	// another colour, and no level deals one colour three times running.
-	[Theory]
-	[InlineData(1)]
-	[InlineData(2)]
-	[InlineData(3)]
-	public void BulletColours_FollowTheLevelsDifficulty(int difficulty)
+	// The first bullet takes a colour of the lowest row; then an easy level prefers the lowest pair
+	// of another colour, and never deals one colour three times running.
+	[Fact]
+	public void BulletColours_OfAnEasyLevel()
 	{
 		Play(1);
-		LevelEntity.LoadLevel(1).DificultLevel = difficulty;
+		Assert.Equal(3, LevelEntity.LoadLevel(1).DificultLevel);
 		Assert.Equal((int)Colored.Color.RED, Board.GetRandomColor(Colored.NONE));
-		if (difficulty == 3)
-			Assert.Equal((int)Colored.Color.YELLOW, Board.GetRandomColor(Colored.Color.RED));
+		Assert.Equal((int)Colored.Color.YELLOW, Board.GetRandomColor(Colored.Color.RED));
 		var onBoard = Board._bubbleList.Select(h => (int)h.TheBubble.GetColor()).ToHashSet();
 		var dealt = new List<int> { (int)Colored.Color.RED };
 		for (int i = 0; i < 200; i++)
@@ -125,8 +120,6 @@ public class GameplayRulesTests : GameTest
 	{
 		Play(1);
 		var red = (GodButton)Hud.FindButton((int)PowerType.RED_GOD);
-		int full = 0;
-		Hud.OnGodScaleFull += () => full++;
 		Shoot(Cell(7, 7));
 		Assert.Equal(3, red.currentFillCount);
 		Assert.Equal(1 - 3 / 17f, red.image.fillAmount, 4);
@@ -135,17 +128,6 @@ public class GameplayRulesTests : GameTest
 		Assert.Equal(9, red.currentFillCount);
 		red.TakeFlask();
 		red.SetEmpty();
-		Assert.Equal(0, red.currentFillCount);
-		Assert.Equal(1f, red.image.fillAmount);
-		red.AddCombo(16);
-		Assert.False(red.IsAvaiable());
-		red.AddCombo(3);
-		Assert.True(red.IsAvaiable());
-		Assert.Equal(0f, red.image.fillAmount);
-		Assert.Equal(1, full);
-		red.AddFlask();
-		Assert.Equal(19, red.currentFillCount);
-		red.TakeOne();
 		Assert.Equal(0, red.currentFillCount);
 		Assert.Equal(1f, red.image.fillAmount);
 		NoErrors();

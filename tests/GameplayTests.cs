@@ -260,7 +260,7 @@ public class GameplayTests : GameTest
 	[InlineData("Rainbow shot", 3, "sr", 10, 3, "-9:2=b -10:2=b -9:3=b -10:3=g", "shots 14")]
 	[InlineData("White, Black touched", 4, "b", 0, 2, "-0:2=bw -1:3=bz", "shots 14")]
 	[InlineData("White beside a pop", 23, "b", 4, 0, "-2:0=b -3:0=b -1:1=bw", "shots 14")]
-	[InlineData("Bounce sends the shot off", 23, "b", 6, 1, "", "shots 14")]
+	[InlineData("Bounce sends the shot back", 23, "b", 6, 1, "", "shot back True")]
 	[InlineData("Flask fill dropped", 23, "r", 11, 0, "-9:0=r -10:0=r -9:1=bp", "meters 6,0,3,0")]
 	[InlineData("Death costs two", 4, "b", 4, 2, "-4:2=dh", "shots 12")]
 	[InlineData("Hydra drains", 4, "b", 9, 2, "-9:2=hi", "meters 0,0,0,0", 10)]
@@ -279,12 +279,20 @@ public class GameplayTests : GameTest
 		foreach (PowerType god in new[] { PowerType.BLUE_GOD, PowerType.GREEN_GOD, PowerType.RED_GOD, PowerType.YELLOW_GOD })
 			if (meters > 0) PowerManager.Instance.ApplyGodCombo(god, meters);
 		LoadBullet(bullet);
+		BubbleHolder shot = Shooter.GetLoadedBubble();
+		float start = shot.transform.position.y, lowest = start;
 		string before = Cells();
-		Shoot(Cell(column, row), 5f);
+		Shoot(Cell(column, row), 0f);
+		for (int i = 0; i < 300; i++)
+		{
+			EngineLoop.Frame();
+			if (shot) lowest = System.Math.Min(lowest, shot.transform.position.y);
+		}
 		Assert.True(changed == Diff(before, Cells()), kind + ": " + Diff(before, Cells()));
 		BubbleHolder loaded = Shooter.GetLoadedBubble();
 		string state = "shots " + Game.RemainShoot + " gems " + Game.CollectedGems + " meters " + string.Join(",", Meters())
-			+ " bullet " + BubbleFactory.IdDict[loaded.ID] + " open chains " + Board._bubbleList.Count(h => h.TheBubble is Chain c && c.state == CageState.OPENED);
+			+ " bullet " + BubbleFactory.IdDict[loaded.ID] + " open chains " + Board._bubbleList.Count(h => h.TheBubble is Chain c && c.state == CageState.OPENED)
+			+ " shot back " + (lowest < start);
 		Assert.True(state.Contains(effect), kind + ": " + state);
 		NoErrors();
 	}

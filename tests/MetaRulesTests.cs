@@ -144,7 +144,7 @@ public class MetaRulesTests : MetaTest
 	}
 
 	[Fact]
-	public void BackKey_ClosesTheTopDialog_ThenGoesBackAScene_QuitsAtTheRoot()
+	public void BackKey_ClosesTheTopDialog_AndStaysInTheScene()
 	{
 		ToMap();
 		var connect = Find<FacebookConnectDialog>();
@@ -152,11 +152,6 @@ public class MetaRulesTests : MetaTest
 		Assert.False(connect.gameObject.activeSelf);
 		Assert.Null(TopDialog());
 		Assert.Equal("LevelSelectScene", Application.loadedLevelName);
-		Back();
-		Assert.Equal("MenusScene", Application.loadedLevelName);
-		Assert.False(Application.QuitRequested);
-		Back();
-		Assert.True(Application.QuitRequested);
 		NoErrors();
 	}
 

@@ -27,13 +27,18 @@ namespace Facebook.Unity
         public static string PlayerId { get; private set; }
         static int nextId;
 
-        static FakeGraph() { Clear(); }
+        static FakeGraph() { Fill(); }
 
         public static void Clear()
         {
             Users.Clear(); Requests.Clear(); Sent.Clear();
-            DialogPicks = null; nextId = 1000;
             AccessToken.CurrentAccessToken = null;
+            Fill();
+        }
+
+        static void Fill()
+        {
+            DialogPicks = null; nextId = 1000;
             PlayerId = Add("100", "Player", true).Id;
         }
 

@@ -64,8 +64,6 @@ namespace Soomla.Store
         }
     }
 
-    public class VirtualCategory { }
-
     public abstract class PurchaseType { }
 
     public class PurchaseWithMarket : PurchaseType
@@ -91,10 +89,8 @@ namespace Soomla.Store
 
     public interface IStoreAssets
     {
-        int GetVersion();
         VirtualCurrency[] GetCurrencies();
         VirtualGood[] GetGoods();
         VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 }

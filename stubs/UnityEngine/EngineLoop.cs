@@ -45,7 +45,6 @@ public static class EngineLoop
         Phase("FixedUpdate");
         Physics2D.Step(deltaTime);
         Phase("Update");
-        Phase("LateUpdate");
         StepCoroutines();
         foreach (var t in timers.Where(t => t.due <= Now + 1e-5f).ToArray())
             if (timers.Remove(t) && t.owner) Call(t.owner, t.method);

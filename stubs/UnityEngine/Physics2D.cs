@@ -44,7 +44,7 @@ public class Collision2D
 
 public static class Physics2D
 {
-    public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+    public static Vector2 gravity { get; } = new Vector2(0, -9.81f);
     internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
     static bool Usable(Collider2D c) => !c.destroyed && c._enabled && c.go.activeInHierarchy;
@@ -81,8 +81,7 @@ public static class Physics2D
                     else if (dynB && !dynA) Bounce(b, rb, a);
                 }
                 if (contacts.Contains((a, b))) continue;
-                if (trigger) { Send(a.go, "OnTriggerEnter2D", b); Send(b.go, "OnTriggerEnter2D", a); }
-                else
+                if (!trigger)
                 {
                     Send(a.go, "OnCollisionEnter2D", new Collision2D { collider = b });
                     Send(b.go, "OnCollisionEnter2D", new Collision2D { collider = a });

@@ -50,7 +50,7 @@ public static class PlayerPrefs
             data = new Dictionary<string, object>();
             if (File.Exists(FilePath))
                 foreach (var p in JObject.Parse(File.ReadAllText(FilePath)).Properties())
-                    data[p.Name] = p.Value.Type == JTokenType.Integer ? (int)p.Value : p.Value.Type == JTokenType.Float ? (float)p.Value : (object)(string)p.Value;
+                    data[p.Name] = p.Value.Type == JTokenType.Integer ? (int)p.Value : (object)(string)p.Value;
             return data;
         }
     }
@@ -69,7 +69,7 @@ public static class PlayerPrefs
 
 public static class Resources
 {
-    public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+    public static string Root { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
     public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
     // Every object of the loaded scenes, active or not.
     public static T[] FindObjectsOfTypeAll<T>() where T : Object => EngineLoop.objects.SelectMany(g => g.components.Prepend<Object>(g)).OfType<T>().ToArray();
@@ -81,12 +81,6 @@ public static class Resources
             return new TextAsset(File.ReadAllBytes(full + ".txt")) { name = name };
         var dir = Path.GetDirectoryName(full);
         if (!Directory.Exists(dir) || !Directory.EnumerateFiles(dir, name + ".*").Any() && !File.Exists(full)) return null;
-        if (type == typeof(GameObject) || type == typeof(Object))
-        {
-            var go = new GameObject(name);
-            EngineLoop.objects.Remove(go);
-            return go;
-        }
         if (typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
         var o = (Object)Activator.CreateInstance(type);
         o.name = name;
@@ -106,12 +100,12 @@ public static class Debug
 public static class Application
 {
     public static bool isEditor => false;
-    public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-    public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+    public static RuntimePlatform platform { get; } = RuntimePlatform.Android;
+    public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
     public static int loadedLevel { get; internal set; } = -1;
     public static string loadedLevelName { get; internal set; } = "";
     public static readonly List<string> OpenedUrls = new List<string>();
-    public static bool QuitRequested { get; set; }
+    public static bool QuitRequested { get; internal set; }
     static string Dir(string p) { Directory.CreateDirectory(p); return p; }
     public static string temporaryCachePath => Dir(Path.Combine(PlayerPrefs.DataFolder, "cache"));
     public static string dataPath => Dir(Path.Combine(PlayerPrefs.DataFolder, "data"));
@@ -145,8 +139,8 @@ public static class Handheld
 
 public static class SystemInfo
 {
-    public static int systemMemorySize { get; set; } = 2048;
-    public static string deviceUniqueIdentifier { get; set; } = "stand-in-device-0001";
+    public static int systemMemorySize { get; } = 2048;
+    public static string deviceUniqueIdentifier { get; } = "stand-in-device-0001";
 }
 
 public static class QualitySettings

@@ -11,8 +11,8 @@ public enum TextAlignment { Center = 1 }
 
 public static class Screen
 {
-    public static int width { get; set; } = 720;
-    public static int height { get; set; } = 1280;
+    public static int width { get; } = 720;
+    public static int height { get; } = 1280;
 }
 
 public class Camera : Behaviour
@@ -52,17 +52,17 @@ public class SpriteRenderer : Renderer
 
 public class Sprite : Object
 {
-    public Bounds bounds { get; set; } = new Bounds { size = new Vector3(1, 1, 0) };
+    public Bounds bounds { get; } = new Bounds { size = new Vector3(1, 1, 0) };
 }
 
 public class Texture : Object
 {
-    public int width { get; set; } = 2;
-    public int height { get; set; } = 2;
-    public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-    public int anisoLevel { get; set; } = 1;
-    public TextureWrapMode wrapMode { get; set; }
-    public float mipMapBias { get; set; }
+    public int width { get; } = 2;
+    public int height { get; } = 2;
+    public FilterMode filterMode { get; } = FilterMode.Bilinear;
+    public int anisoLevel { get; } = 1;
+    public TextureWrapMode wrapMode { get; }
+    public float mipMapBias { get; }
 }
 
 public class Texture2D : Texture { }
@@ -119,7 +119,7 @@ public class Animator : Behaviour
 public class AnimationClip : Object { }
 public class Animation : Behaviour { }
 
-public class AudioClip : Object { public float length { get; set; } = 1; }
+public class AudioClip : Object { public float length { get; } = 1; }
 
 public class AudioSource : Behaviour
 {
