@@ -223,7 +223,8 @@ public static class Program
 
 	static string Notice(string id)
 	{
-		return Enum.IsDefined(typeof(NotificationType), int.Parse(id)) ? ((NotificationType)int.Parse(id)).ToString() : id;
+		var type = (NotificationType)int.Parse(id);
+		return Enum.IsDefined(type) ? type.ToString() : id;
 	}
 
 	static string Name(Position cell)
@@ -271,8 +272,8 @@ public static class Program
 		if (LifeManager.instance != null && CreditsManager.Instance != null)
 		{
 			s.AppendLine("lives " + LifeManager.instance.getCurrentLife() + "  coins " + CreditsManager.Instance.Coins);
-			var goods = Enum.GetValues<PowerType>().Select(t => (t, n: CreditsManager.Instance.GetItemBalance(Power.Get(t)))).Where(g => g.n > 0);
-			if (goods.Any()) s.AppendLine("goods " + string.Join(" ", goods.Select(g => g.t + ":" + g.n)));
+			var goods = Enum.GetValues<PowerType>().Select(t => (t, n: CreditsManager.Instance.GetItemBalance(Power.Get(t)))).Where(g => g.n > 0).ToList();
+			if (goods.Count > 0) s.AppendLine("goods " + string.Join(" ", goods.Select(g => g.t + ":" + g.n)));
 		}
 		BottomLeftCanvas badges = UnityEngine.Object.FindObjectOfType<BottomLeftCanvas>();
 		if (badges != null) s.AppendLine("badges: messages " + badges.messagesCountText.text + "  achievements " + badges.achievementsText.text);
@@ -287,10 +288,10 @@ public static class Program
 			}
 		}
 		// What the device did since the last screen: notifications, sounds, links opened.
-		var set = AndroidJavaObject.Calls.Where(c => c[1].StartsWith("Set") && c[1].EndsWith("Notification")).Select(c => Notice(c[2]));
-		var cancelled = AndroidJavaObject.Calls.Where(c => c[1] == "CancelNotification").Select(c => Notice(c[2]));
-		if (set.Any()) s.AppendLine("notifications set: " + string.Join(" ", set.Distinct()));
-		if (cancelled.Any()) s.AppendLine("notifications cancelled: " + string.Join(" ", cancelled.Distinct()));
+		var set = AndroidJavaObject.Calls.Where(c => c[1].StartsWith("Set") && c[1].EndsWith("Notification")).Select(c => Notice(c[2])).Distinct().ToList();
+		var cancelled = AndroidJavaObject.Calls.Where(c => c[1] == "CancelNotification").Select(c => Notice(c[2])).Distinct().ToList();
+		if (set.Count > 0) s.AppendLine("notifications set: " + string.Join(" ", set));
+		if (cancelled.Count > 0) s.AppendLine("notifications cancelled: " + string.Join(" ", cancelled));
 		if (AudioSource.Played.Count > 0) s.AppendLine("sounds: " + string.Join(" ", AudioSource.Played.Distinct()));
 		foreach (string url in Application.OpenedUrls) s.AppendLine("opened: " + url);
 		AndroidJavaObject.Calls.Clear();

@@ -50,10 +50,11 @@ namespace Facebook.Unity
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             var r = new FBResult();
+            string token = "token_" + FakeGraph.PlayerId;
             AccessToken.CurrentAccessToken = new AccessToken();
             Directory.CreateDirectory(UnityEngine.PlayerPrefs.DataFolder);
-            File.WriteAllText(TokenFile, "token_" + FakeGraph.PlayerId);
-            r.RawResult = Json.Serialize(new Dictionary<string, object> { { "user_id", FakeGraph.PlayerId }, { "access_token", "token_" + FakeGraph.PlayerId } });
+            File.WriteAllText(TokenFile, token);
+            r.RawResult = Json.Serialize(new Dictionary<string, object> { { "user_id", FakeGraph.PlayerId }, { "access_token", token } });
             if (callback != null) callback(r);
         }
 
