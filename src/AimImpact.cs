@@ -37,8 +37,11 @@ public class AimImpact {
             List<BubbleHolder> chainedPowerBubbles = power.ApplyEmulation(shootBubble, boardBubbles);
             // Board abilities reached by the power are walked for their side effects; the list
             // returned is the power's own list, so chained hits are added to it by
-            // EmulateBoardAbility.
-            EmulateBoardAbility(chainedPowerBubbles, boardBubbles, new List<BubbleHolder>());
+            // EmulateBoardAbility. The visited abilities' emulated tags are freed for the next preview.
+            foreach (BubbleHolder emulatedBubble in EmulateBoardAbility(chainedPowerBubbles, boardBubbles, new List<BubbleHolder>()))
+            {
+                (emulatedBubble.TheBubble as BoardAbility).IsAddedToEmulation = false;
+            }
             return chainedPowerBubbles;
         }
 

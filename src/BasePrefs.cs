@@ -63,7 +63,7 @@ public class BasePrefs
             output = PlayerPrefs.GetString(key, defaultValue.ToString());
         }
         else
-            output = Load(key, typeof(T));
+            output = Load(key, typeof(T)) ?? defaultValue;
 
         return (T)Convert.ChangeType(output, typeof(T));
     }

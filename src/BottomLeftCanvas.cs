@@ -128,10 +128,6 @@ public class BottomLeftCanvas : MonoBehaviour
             }
 
         }
-
-        // Runs once the next page has been requested, so another load can begin while earlier
-        // pages are still arriving.
-        isProcessing = false;
     }
 
     OGActionType ConvertActionType(string type)
@@ -159,6 +155,7 @@ public class BottomLeftCanvas : MonoBehaviour
 
     void OnLoadingMessagesEnd()
     {
+        isProcessing = false;
         if (messagesCountText != null)
         {
             messagesCountText.text = requestsList.Count.ToString();

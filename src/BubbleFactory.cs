@@ -147,8 +147,8 @@ public class BubbleFactory : MonoBehaviour
 
 	public int GetRandomBulletId()
 	{
-        // The upper bound is exclusive, so this returns 1 to 3 only and never id 4.
-        return Random.Range(1, 4);
+        // The upper bound is exclusive, so this returns the plain colours 1 to 4.
+        return Random.Range(1, 5);
 	}
 
 	public BubbleHolder CreateBulletBubble(int typeId, Transform target)

@@ -294,9 +294,9 @@ public class BubbleHolder : MonoBehaviour
 		{
 			timeThrough += Time.deltaTime; // add time to our timer
 			Vector3 target = Vector3.Lerp(initialPosition, destination.position, timeThrough / duration);
-			// PingPong peaks at duration/2, so the offset rises to half its strength and drops
-			// back.
-			Vector3 manip = Vector3.Lerp(Vector3.zero, manipulate, Mathf.PingPong(timeThrough, duration/2));
+			// PingPong of the share of time passed peaks at half time, so the offset rises to half
+			// its strength and drops back.
+			Vector3 manip = Vector3.Lerp(Vector3.zero, manipulate, Mathf.PingPong(timeThrough / duration, 0.5f));
 
 			transform.position = target + manip;
 			yield return null;

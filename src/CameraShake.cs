@@ -43,7 +43,7 @@ public class CameraShake : MonoBehaviour
 		}
 		else {
 			shake = 0f;
-			camTransform.localPosition = new Vector3 (originalPos.x, camTransform.localPosition.y, camTransform.localPosition.z);
+			camTransform.localPosition = originalPos;
 			this.enabled = false;
 		}
 	}

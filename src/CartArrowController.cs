@@ -62,11 +62,11 @@ public class CartArrowController : BaseArrowTutorial
     }
 
     /// <summary>
-    /// Can run twice, from the click above and from OnClickSwapArea; the second call hits an object
-    /// already marked for destruction.
+    /// Runs once, from the click above or from OnClickSwapArea, and stops listening to the swap area.
     /// </summary>
     void ResetOrdering()
     {
+        tutorialController.gameplayController.OnClickSwapArea -= ResetOrdering;
         tutorialController.gameplayController.gamePaused = false;
         switchButton.GetComponent<SpriteRenderer>().sortingOrder = 1;
         textCounter.GetComponent<Canvas>().sortingOrder = 1;

@@ -24,8 +24,8 @@ public class CreditsManager : MonoBehaviour
 
 
     /// <summary>
-    /// A newer instance replaces the old one; Start then subscribes again, and Soomla is only
-    /// initialised once because of the Initialized check.
+    /// A newer instance replaces the old one, whose store handlers go with it; Start then subscribes
+    /// again, and Soomla is only initialised once because of the Initialized check.
     /// </summary>
     private void Awake()
     {
@@ -58,6 +58,13 @@ public class CreditsManager : MonoBehaviour
             SoomlaStore.Initialize(Assets);
             SoomlaStore.StartIabServiceInBg();
         }
+    }
+
+    private void OnDestroy()
+    {
+        StoreEvents.OnSoomlaStoreInitialized -= OnInitialized;
+        StoreEvents.OnMarketPurchase -= OnMarketPurchase;
+        StoreEvents.OnItemPurchased -= OnItemPurchased;
     }
 
     private void OnApplicationQuit()

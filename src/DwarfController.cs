@@ -31,10 +31,13 @@ public class DwarfController : MonoBehaviour {
 	void Start()
 	{
 		_animator = gameObject.GetComponent<Animator>();
-        // Unsubscribed in OnDisable. If the object is re-enabled, Start does not run again, so it
-        // will not resubscribe.
-        game.OnRemainShootChange += CheckRemainShoots;
 	}
+
+    private void OnEnable()
+    {
+        // Unsubscribed in OnDisable, and subscribed again when the object is re-enabled.
+        game.OnRemainShootChange += CheckRemainShoots;
+    }
 
     private void OnDisable()
     {

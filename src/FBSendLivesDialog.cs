@@ -44,6 +44,10 @@ public class FBSendLivesDialog : MonoBehaviour
     public void StartLoadingFriends()
     {
         usersList = new List<Node>();
+        foreach (Transform row in panel)
+        {
+            Destroy(row.gameObject);
+        }
 
         FB.API("me/friends", HttpMethod.GET, OnAppScoresComplete);
     }

@@ -42,8 +42,8 @@ public class GodButton : PowerUpButton
 
 	public virtual void AddCombo(int amount)
 	{
-        // Only counts while the meter is not full and the button is active.
-        if (!(image.fillAmount == 0 || !gameObject.activeSelf))
+        // Only counts while the button is active; a full meter takes no more but can be drained.
+        if (!((image.fillAmount == 0 && amount > 0) || !gameObject.activeSelf))
         {
             // Positive amounts stop once the cap is reached; negatives always apply.
             if (currentFillCount < maxFillCount || amount < 0)

@@ -16,11 +16,12 @@ public class LifeDialog : MonoBehaviour
     [SerializeField]
     private Text currentBalance;
 
+    private System.Action<VirtualCurrency, int, int> onBalanceChanged;
+
     private void Start()
     {
-        // This handler is never removed; the null check covers a balance text destroyed with the
-        // dialog.
-        StoreEvents.OnCurrencyBalanceChanged += (arg1, arg2, arg3) =>
+        // This handler is removed when the dialog is destroyed.
+        StoreEvents.OnCurrencyBalanceChanged += onBalanceChanged = (arg1, arg2, arg3) =>
         {
             if (currentBalance != null)
             {
@@ -28,6 +29,11 @@ public class LifeDialog : MonoBehaviour
             }
         };
         currentBalance.text = CreditsManager.Instance.Coins.ToString();
+    }
+
+    private void OnDestroy()
+    {
+        StoreEvents.OnCurrencyBalanceChanged -= onBalanceChanged;
     }
 
     public void ShowLivesPopup()

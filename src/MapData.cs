@@ -17,11 +17,12 @@ public class MapData  {
     public List<Position> BubbleData;
 
     /// <summary>
-    /// MapSizeY is not reset here, so a second load keeps the larger earlier value.
+    /// MapSizeY becomes the new level's lowest row.
     /// </summary>
     public void LoadData(int level)
     {
         isStartWithLeft = false;
+        MapSizeY = 0;
         LevelEntity levelEntity = LevelEntity.LoadLevel(level);
         BubbleData = new List<Position>();
         foreach (BubbleEntity bubbleEntity in levelEntity.Bubbles)

@@ -80,10 +80,10 @@ public class MessagesItemSript : MonoBehaviour
     private void RemoveMessage()
     {
         SocialManager.GetInstance().DeleteAllRequests(new string[] { userRequestId });
-        // Detached so the parent's child count, shown as the message counter, drops right away;
-        // only this component is destroyed, not the GameObject.
+        // Detached so the parent's child count, shown as the message counter, drops right away,
+        // before the row is destroyed at the end of the frame.
         transform.parent = null;
-        Destroy(this);
+        Destroy(gameObject);
     }
 
     public void SendLife()

@@ -12,14 +12,19 @@ public class MonetisationDialogScript : MonoBehaviour {
 
     public Text moneyCountText;
 
+    private System.Action<VirtualCurrency, int, int> onBalanceChanged;
+
     private void Awake () {
-        // The handler is a lambda and is never unsubscribed. It holds this object after
-        // destruction, so the null check on the text guards later balance events.
-        StoreEvents.OnCurrencyBalanceChanged += (VirtualCurrency virtualCurrency, int balance, int amountAdded) => {
+        // The handler is removed when the dialog is destroyed.
+        StoreEvents.OnCurrencyBalanceChanged += onBalanceChanged = (VirtualCurrency virtualCurrency, int balance, int amountAdded) => {
             if (moneyCountText != null) {
                 moneyCountText.text = CreditsManager.Instance.Coins.ToString();
             }
         };
+    }
+
+    private void OnDestroy () {
+        StoreEvents.OnCurrencyBalanceChanged -= onBalanceChanged;
     }
 
     void Start() {

@@ -12,8 +12,7 @@ public class NavigationStack{
 	}
 
 	public void Add(Naviable next, bool popPrev = false){
-		if(popPrev){
-			stack.Last.Value.Back();
+		if(popPrev && stack.Last.Value.Back()){
 			stack.RemoveLast();
 		}
 
@@ -93,6 +92,6 @@ public class NavigationStack{
 	}
 
 	public Naviable Last(){
-		return stack.Last.Value;
+		return stack.Last != null ? stack.Last.Value : null;
 	}
 }

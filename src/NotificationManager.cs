@@ -72,6 +72,8 @@ public class NotificationManager : MonoBehaviour
         private set;
     }
 
+    private Action onNotificationsSet;
+
     void Awake()
     {
         // Only the newest instance survives a scene load; the previous object is destroyed along
@@ -85,7 +87,7 @@ public class NotificationManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
 	    // RunNotifications checks isNotificationsEnabled itself, so the handler relies on
 	    // StopAllNotifications for the disabled case.
-	    SettingsScript.onNotificationsSet += () =>
+	    SettingsScript.onNotificationsSet += onNotificationsSet = () =>
 	    {
 	        if (SettingsScript.isNotificationsEnabled) {
 	            RunNotifications();
@@ -96,6 +98,11 @@ public class NotificationManager : MonoBehaviour
         // Every Awake schedules the full set again, so each method it calls cancels or guards its
         // own ids before sending.
         RunNotifications();
+    }
+
+    void OnDestroy()
+    {
+        SettingsScript.onNotificationsSet -= onNotificationsSet;
     }
 
     #region Restore lifes
@@ -477,6 +484,10 @@ public class NotificationManager : MonoBehaviour
         CancelNotification((int)NotificationType.Sales12hours2Days);
         CancelNotification((int)NotificationType.Sales12hours5Days);
         CancelNotification((int)NotificationType.Sales12hours7Days);
+        foreach (Achievement achievement in AchievementsPrefs.AchievementList)
+        {
+            CancelNotification(1000 + (int)achievement.MissionValue);
+        }
     }
 
     /// <summary>

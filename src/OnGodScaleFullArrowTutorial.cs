@@ -35,10 +35,14 @@ public class OnGodScaleFullArrowTutorial : BaseArrowTutorial
 
     /// <summary>
     /// Resumes play and lowers the button once the HUD reports the arrow was used, then removes
-    /// this tutorial.
+    /// this tutorial; a power used before the hint was shown leaves it waiting for the next one.
     /// </summary>
     void RemoveRycaster()
     {
+        if (canvas == null)
+        {
+            return;
+        }
         tutorialController.gameHUDComponent.OnUsedArrow -= RemoveRycaster;
         tutorialController.gameplayController.gamePaused = false;
         canvas.overrideSorting = false;

@@ -50,6 +50,11 @@ public class OnShootBubbleArrow : BaseArrowTutorial
 
 	private void RemoveRycaster()
 	{
+		// A power used before the hint was shown leaves it waiting for the next one.
+		if (canvas == null)
+		{
+			return;
+		}
 		tutorialController.gameHUDComponent.OnUsedArrow -= RemoveRycaster;
 		tutorialController.gameplayController.gamePaused = false;
 		canvas.overrideSorting = false;

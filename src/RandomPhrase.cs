@@ -27,15 +27,18 @@ using System;
 
      public void PlayPointReward(int points)
      {
-         canvas.AddComponent<Canvas>();
+         if (canvas.GetComponent<Canvas>() == null)
+         {
+             canvas.AddComponent<Canvas>();
+         }
          pointReward.text = points.ToString();
          StartCoroutine(ShowElementWithDelay(pointReward, 0.6f));
      }
 
      public void PlayComboReward(int points)
      {
-         // A second Canvas cannot be added to the same object, so the combo path adds one only
-         // when it is absent.
+         // A second Canvas cannot be added to the same object, so each path adds one only when it
+         // is absent.
          Canvas c = canvas.GetComponent<Canvas>();
          //check if has canvas
          if (c == null)

@@ -64,7 +64,7 @@ public class RedDwarfGod : SpecialAbility
         int checky = checkBubble.Position.GetY();
         int radius = 3;
 
-        return (checkx - thisx ^ 4 + (checky - thisy) ^ 4) <= (radius ^ 4);
+        return System.Math.Pow(checkx - thisx, 4) + System.Math.Pow(checky - thisy, 4) <= System.Math.Pow(radius, 4);
 
     }
 

@@ -294,8 +294,8 @@ public class ShootController : MonoBehaviour
             }
         }
         needUpdateBullet = false;
-        // Throws when no bubble is loaded, since TheBubble is read from a null holder.
-        _shootArrow.UpdateDotColor(_loadedBubble.TheBubble);
+        if (_loadedBubble != null)
+            _shootArrow.UpdateDotColor(_loadedBubble.TheBubble);
     }
 
     public void ShootBubble(Vector3 pos)

@@ -399,6 +399,26 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void Job10_SuperAimWithAGodPower_PreviewsTheSameChainedSunsEachTime()
+	{
+		Play(8, () => CreditsManager.Instance.GivePowerUp("Gift", "Test", Power.AIM, 1));
+		Hud.FindButton((int)PowerType.AIM).ButtonClick();
+		PowerManager.Instance.ApplyGodCombo(PowerType.RED_GOD, 17);
+		Hud.FindButton((int)PowerType.RED_GOD).ButtonClick();
+		ArrowController arrow = Gameplay._shootArrow;
+		Touch(Cell(3, 3), false);
+		EngineLoop.Frame();
+		var first = arrow.previewBubbles.ToList();
+		// The red blast reaches the suns, and their blasts reach on along the row.
+		Assert.Contains(At(0, 1), first);
+		Assert.Contains(At(10, 1), first);
+		Touch(Cell(3, 3), false);
+		EngineLoop.Frame();
+		Assert.Equal(first, arrow.previewBubbles);
+		NoErrors();
+	}
+
+	[Fact]
 	public void Job11_BackKey_PausesPlay_ClosesTheTopDialog_GoesBackAScene_AndQuitsAtTheRoot()
 	{
 		Play(1);
@@ -458,6 +478,33 @@ public class GameplayTests : GameTest
 		Assert.False(button.GetComponent<Canvas>().overrideSorting);
 		Assert.True(tutorial == null);
 		Assert.Equal(gift - 1, CreditsManager.Instance.GetItemBalance(Power.Get(power)));
+		NoErrors();
+	}
+
+	// A booster used before the hint shows leaves the hint waiting: shown later, it pauses play until
+	// its own button is used.
+	[Theory]
+	[InlineData(16, PowerType.BLUE_GOD)]
+	[InlineData(17, PowerType.RAINBOW)]
+	public void Job12_ArrowHint_ShownAfterAnEarlyBooster_StillResumesPlay(int level, PowerType power)
+	{
+		Play(level, () =>
+		{
+			CreditsManager.Instance.GivePowerUp("Gift", "Test", Power.AIM, 1);
+			CreditsManager.Instance.GivePowerUp("Gift", "Test", Power.RAINBOW, 1);
+		});
+		BaseTutorial tutorial = Object.FindObjectOfType<TutorialController>().tutorials.Single(t => t.level == level);
+		Hud.FindButton((int)PowerType.AIM).ButtonClick();
+		if (level == 16) PowerManager.Instance.ApplyGodCombo(power, 17);
+		for (int shot = 0; level == 17 && shot < 10; shot++) Shoot(Cell(11, 9), 1f);
+		Assert.True(tutorial.transform.GetChild(0).gameObject.activeSelf);
+		tutorial.DoAction();
+		EngineLoop.Run(0.5f);
+		Assert.True(Gameplay.gamePaused);
+		Hud.FindButton((int)power).ButtonClick();
+		EngineLoop.Frame();
+		Assert.False(Gameplay.gamePaused);
+		Assert.True(tutorial == null);
 		NoErrors();
 	}
 }

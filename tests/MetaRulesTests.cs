@@ -194,6 +194,9 @@ public class MetaRulesTests : MetaTest
 		send.SendLives();
 		Assert.Equal(4, Lives);
 		Assert.Single(FakeGraph.Sent, r => r.ActionType == "send");
+		// Opened again: each friend listed once, unpicked.
+		Show("FBSendLivesDialog");
+		Assert.Equal(new[] { "Ann", "Bob" }, Children<FBSendLivesItem>(send.panel).Select(r => r.nameText.text + (r.selectToggle.isOn ? " picked" : "")));
 		Dialog<AskFriendsDialog>("AskFriendsDialog")._AskFriendsALife();
 		Assert.Equal(2, FakeGraph.Sent.Count(r => r.ActionType == "askfor"));
 		Show("InviteFriendsDialog");
