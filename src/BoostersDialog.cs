@@ -9,17 +9,23 @@ public class BoostersDialog : MonoBehaviour {
 
     private Action _successAction;
 
+    private Action<VirtualCurrency, int, int> onBalanceChanged;
+
     /// <summary>
     /// The balance is read in Awake, so CreditsManager.Instance must already exist.
     /// </summary>
     void Awake () {
         currentBalance.text = CreditsManager.Instance.Coins.ToString();
 
-        StoreEvents.OnCurrencyBalanceChanged += (VirtualCurrency virtualCurrency, int balance, int amountAdded) => {
+        StoreEvents.OnCurrencyBalanceChanged += onBalanceChanged = (VirtualCurrency virtualCurrency, int balance, int amountAdded) => {
             if (currentBalance != null) {
                 currentBalance.text = CreditsManager.Instance.Coins.ToString();
             }
         };
+    }
+
+    void OnDestroy () {
+        StoreEvents.OnCurrencyBalanceChanged -= onBalanceChanged;
     }
 
     /// <summary>

@@ -29,6 +29,11 @@ public class BottomLeftCanvas : MonoBehaviour
         SocialManager.OnLoginToFacebook += StartLoadingRequests;
     }
 
+    void OnDisable()
+    {
+        SocialManager.OnLoginToFacebook -= StartLoadingRequests;
+    }
+
     public void StartLoadingRequests()
     {
         // Blocks overlapping loads; pages are fetched one after another through callbacks.

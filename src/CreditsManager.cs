@@ -205,8 +205,8 @@ public class CreditsManager : MonoBehaviour
             // present, so other stores log no business event here.
             if (extra.TryGetValue("originalJson", out origialJson) && extra.TryGetValue("signature", out signature))
             {
-                // Price is truncated, not rounded, to cents: 0.999 becomes 99.
-                GameAnalytics.NewBusinessEventGooglePlay("USD", (int) (mi.Price * 100), pvi.ItemId, pvi.ItemId, "cart",
+                // Price is rounded to whole cents: 0.99 becomes 99.
+                GameAnalytics.NewBusinessEventGooglePlay("USD", (int) Math.Round(mi.Price * 100), pvi.ItemId, pvi.ItemId, "cart",
                     origialJson, signature);
             }
         }

@@ -43,18 +43,25 @@ public class LosePopupShowScript : FadeMenuScript
     [SerializeField]
     private BoosterButton boosterButton;
 
+    private System.Action<Soomla.Store.VirtualCurrency, int, int> onBalanceChanged;
+
     void Awake()
     {
         base.Awake();
 
         // Keeps the shown coin balance in step with store changes while the dialog exists.
-        Soomla.Store.StoreEvents.OnCurrencyBalanceChanged += delegate
+        Soomla.Store.StoreEvents.OnCurrencyBalanceChanged += onBalanceChanged = delegate
         {
             if (currentBalance != null)
             {
                 currentBalance.text = CreditsManager.Instance.Coins.ToString();
             }
         };
+    }
+
+    void OnDestroy()
+    {
+        Soomla.Store.StoreEvents.OnCurrencyBalanceChanged -= onBalanceChanged;
     }
 
     public void OnBuyButtonClick()

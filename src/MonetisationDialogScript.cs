@@ -59,16 +59,14 @@ public class MonetisationDialogScript : MonoBehaviour {
 
 
     /// <summary>
-    /// _SetActiveStorePanel already logs this screen, so this path logs it twice.
+    /// _SetActiveStorePanel logs this screen.
     /// </summary>
     public void ShowMonetisationDialogStore () {
         _SetActiveStorePanel();
-        AnalyticsManager.Instance.LogScreen("Monetisation Store");
     }
 
     public void ShowMonetisationDialogEarn () {
         _SetActiveEarnPanel();
-        AnalyticsManager.Instance.LogScreen("Monetisation Earn");
     }
 
 }

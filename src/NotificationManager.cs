@@ -273,6 +273,7 @@ public class NotificationManager : MonoBehaviour
             // The Java side takes the delay in milliseconds, so seconds are multiplied by 1000.
             // The last argument packs r, g and b into one int as 0xRRGGBB, and alpha is not sent.
             notification.CallStatic("SetNotification", id, unityClass, delay * 1000, title, message, message, sound, (vibrate ? 1 : 0), (lights ? 1 : 0), smallIcon, largeIcon, bgColor.r * 65536 + bgColor.g * 256 + bgColor.b);
+            notification.Dispose();
         }
     }
     /// <summary>
@@ -289,6 +290,7 @@ public class NotificationManager : MonoBehaviour
             // This overload passes the URL where the other one passes the activity class name; the
             // rest of the arguments are the same.
             notification.CallStatic("SetNotification", id, url, delay * 1000, title, message, message, sound, (vibrate ? 1 : 0), (lights ? 1 : 0), smallIcon, largeIcon, bgColor.r * 65536 + bgColor.g * 256 + bgColor.b);
+            notification.Dispose();
         }
     }
     /// <summary>
@@ -305,6 +307,7 @@ public class NotificationManager : MonoBehaviour
 			// Both the first delay and the repeat interval are converted from seconds to
 			// milliseconds, e.g. DAY gives 86400000.
 			notification.CallStatic("SetRepeatingNotification", id, unityClass, delay * 1000, title, message, message, timeout * 1000, sound, (vibrate ? 1 : 0), (lights ? 1 : 0), smallIcon, largeIcon, bgColor.r * 65536 + bgColor.g * 256 + bgColor.b);
+			notification.Dispose();
 		}
     }
     /// <summary>
@@ -319,6 +322,7 @@ public class NotificationManager : MonoBehaviour
         if (null != notification)
         {
             notification.CallStatic("SetRepeatingNotification", id, url, delay * 1000, title, message, message, timeout * 1000, sound, (vibrate ? 1 : 0), (lights ? 1 : 0), smallIcon, largeIcon, bgColor.r * 65536 + bgColor.g * 256 + bgColor.b);
+            notification.Dispose();
         }
     }
     /// <summary>
@@ -330,6 +334,7 @@ public class NotificationManager : MonoBehaviour
 		if (null != notification)
 		{
 			notification.CallStatic("CancelNotification", id);
+			notification.Dispose();
 		}
     }
     private void RunInactivityNotifications()

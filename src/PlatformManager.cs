@@ -159,11 +159,15 @@ public class PlatformManager : MonoBehaviour {
         float elapsedTime = 0;
         while (!dldData.isDone) {
             elapsedTime += Time.deltaTime;
+            if (elapsedTime >= 30) {
+                break;
+            }
             yield return null;
         }
 
         if (!dldData.isDone || !string.IsNullOrEmpty(dldData.error)) {
             Debug.LogError("DownLoad level : " + levelNumber + " Failed " + dldData.error);
+            isDownloadActive = false;
             yield break;
         }
         result(dldData.text);
