@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static GameplayTests;
 
-// The rules the gameplay jobs rest on: rewards, stars, bullet colours, neighbours, god meters.
+// The rules of play: rewards, stars, bullet colours, neighbours, god meters.
 public class GameplayRulesTests : GameTest
 {
 	// Combos score by their count (row count - 1), drops by their size times the row's rate; past the

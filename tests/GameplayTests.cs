@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Jobs 1-12: levels played on the game scene the host builds, through touches, buttons and keys.
+// Levels played on the game scene the host builds, through touches, buttons and keys.
 public class GameplayTests : GameTest
 {
 	internal static BubbleBoard Board => Object.FindObjectOfType<BubbleBoard>();
@@ -72,7 +72,7 @@ public class GameplayTests : GameTest
 	internal static void NoErrors() => Assert.Empty(EngineLoop.Errors);
 
 	[Fact]
-	public void Job01_LevelFile_IsLaidOutRowByRow_WithItsShots()
+	public void LevelFile_IsLaidOutRowByRow_WithItsShots()
 	{
 		Play(1);
 		string[] lines = File.ReadAllLines(Path.Combine(Resources.Root, "MapData/L1.txt")).Where(l => l.Trim() != "").ToArray();
@@ -92,7 +92,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Job02_Shot_BouncesOffTheWall_SticksToTheNearestCellOrTheCeiling_AndTheNextBulletLoads()
+	public void Shot_BouncesOffTheWall_SticksToTheNearestCellOrTheCeiling_AndTheNextBulletLoads()
 	{
 		Play(1);
 		BubbleHolder bullet = Shooter.GetLoadedBubble(), next = Shooter._waitingBubble;
@@ -125,7 +125,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Job03_SwapArea_ExchangesTheBullets_AndTheExtraSwapBooster_RotatesThree()
+	public void SwapArea_ExchangesTheBullets_AndTheExtraSwapBooster_RotatesThree()
 	{
 		Play(1, () => CreditsManager.Instance.GivePowerUp("Gift", "Test", Power.SWAP, 1));
 		BubbleHolder first = Shooter.GetLoadedBubble(), second = Shooter._waitingBubble;
@@ -154,7 +154,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Job04_ThreeOfAColour_PopOneByOne_ScoreTheirRewards_AndTheUnsupportedDrop()
+	public void ThreeOfAColour_PopOneByOne_ScoreTheirRewards_AndTheUnsupportedDrop()
 	{
 		Play(1);
 		int[,] reward = GlobalData.PointReward;
@@ -187,7 +187,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Job05_CollectingEveryGem_DropsTheRest_Wins_AndSavesTheResult()
+	public void CollectingEveryGem_DropsTheRest_Wins_AndSavesTheResult()
 	{
 		Play(2, () => LevelPrefs.NextLvlInit());
 		int coins = CreditsManager.Instance.Coins;
@@ -219,7 +219,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Job06_ShotsRunOut_OfferTenStones_ThenTheBoosterPack_AndDecliningLoses()
+	public void ShotsRunOut_OfferTenStones_ThenTheBoosterPack_AndDecliningLoses()
 	{
 		Play(1, () => CreditsManager.Instance.GiveCurrency("Gift", "Test", 100));
 		LosePopupShowScript offer = Gameplay.losePopup;
@@ -273,7 +273,7 @@ public class GameplayTests : GameTest
 	[InlineData("Fire gift, Random gift", 9, "b", 7, 1, "-5:1=_FireGift -6:1=b -7:1=_RandomGift -6:2=b -7:2=b", "shots 16 gems 0 meters 4,0,0,0 bullet sf")]
 	[InlineData("Sun gift, Plazma gift", 9, "y", 2, 2, "-1:1=_SunGift -2:1=y -3:1=_PlazmaGift -2:2=y -3:2=y", "bullet sv")]
 	[InlineData("Sun gift", 9, "r", 0, 2, "-0:1=r -1:1=_SunGift -0:2=r -1:2=r", "bullet su")]
-	public void Job07_SpecialBubbles_ActAsTheirKind(string kind, int level, string bullet, int column, int row, string changed, string effect, int meters = 0)
+	public void SpecialBubbles_ActAsTheirKind(string kind, int level, string bullet, int column, int row, string changed, string effect, int meters = 0)
 	{
 		Play(level);
 		foreach (PowerType god in new[] { PowerType.BLUE_GOD, PowerType.GREEN_GOD, PowerType.RED_GOD, PowerType.YELLOW_GOD })
@@ -303,7 +303,7 @@ public class GameplayTests : GameTest
 	[InlineData(PowerType.GREEN_GOD, "-7:1=b -7:2=g +7:1=r +7:2=r")]
 	[InlineData(PowerType.RED_GOD, "-7:1=b -7:2=g -8:2=y -7:3=b -7:4=y -8:4=g -7:5=y -7:6=r -8:6=r")]
 	[InlineData(PowerType.YELLOW_GOD, "-7:2=g -8:4=g")]
-	public void Job08_CombosFillAGodMeter_AndItsPowerIsShot(PowerType god, string changed)
+	public void CombosFillAGodMeter_AndItsPowerIsShot(PowerType god, string changed)
 	{
 		Play(1);
 		var button = (GodButton)Hud.FindButton((int)god);
@@ -323,7 +323,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Job09_Boosters_BoughtWithCoinsWhenNoneLeft_OrTakenFromTheInventory()
+	public void Boosters_BoughtWithCoinsWhenNoneLeft_OrTakenFromTheInventory()
 	{
 		Play(1, () =>
 		{
@@ -365,7 +365,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_AimLine_BouncesToTheFirstBubble_AndSuperAimPreviewsTheTake()
+	public void AimLine_BouncesToTheFirstBubble_AndSuperAimPreviewsTheTake()
 	{
 		Play(1, () => CreditsManager.Instance.GivePowerUp("Gift", "Test", Power.AIM, 1));
 		ArrowController arrow = Gameplay._shootArrow;
@@ -399,7 +399,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_SuperAimWithAGodPower_PreviewsTheSameChainedSunsEachTime()
+	public void SuperAimWithAGodPower_PreviewsTheSameChainedSunsEachTime()
 	{
 		Play(8, () => CreditsManager.Instance.GivePowerUp("Gift", "Test", Power.AIM, 1));
 		Hud.FindButton((int)PowerType.AIM).ButtonClick();
@@ -419,7 +419,7 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_BackKey_PausesPlay_ClosesTheTopDialog_GoesBackAScene_AndQuitsAtTheRoot()
+	public void BackKey_PausesPlay_ClosesTheTopDialog_GoesBackAScene_AndQuitsAtTheRoot()
 	{
 		Play(1);
 		Input.PressKey(KeyCode.Escape);
@@ -455,7 +455,7 @@ public class GameplayTests : GameTest
 	[InlineData(13, PowerType.AIM, 1)]
 	[InlineData(14, PowerType.SWAP, 1)]
 	[InlineData(22, PowerType.HAMMER, 1)]
-	public void Job12_Tutorial_PausesPlay_LiftsTheButton_AndGivesItsGift(int level, PowerType power, int gift)
+	public void Tutorial_PausesPlay_LiftsTheButton_AndGivesItsGift(int level, PowerType power, int gift)
 	{
 		Play(level);
 		BaseTutorial tutorial = Object.FindObjectOfType<TutorialController>().tutorials.Single(t => t.level == level);
@@ -486,7 +486,7 @@ public class GameplayTests : GameTest
 	[Theory]
 	[InlineData(16, PowerType.BLUE_GOD)]
 	[InlineData(17, PowerType.RAINBOW)]
-	public void Job12_ArrowHint_ShownAfterAnEarlyBooster_StillResumesPlay(int level, PowerType power)
+	public void ArrowHint_ShownAfterAnEarlyBooster_StillResumesPlay(int level, PowerType power)
 	{
 		Play(level, () =>
 		{
