@@ -76,25 +76,25 @@ public partial class BubbleBoard : IBubbleBoard
 		didFinishLoading = false;
 		mapData = new MapData();
 		mapData.LoadData(GlobalData.GetCurrentLevel());
-		float num = 0.425f - radiusMinus;
-		float num2 = (float)(mapData.MapSizeY - 1) * num + GameplayController.BotLimit;
-		if (num2 < GameplayController.TopLimit)
+		float rowStep = BubbleHolder.BUBBLE_RADIUS - radiusMinus;
+		float boardY = (mapData.MapSizeY - 1) * rowStep + GameplayController.BotLimit;
+		if (boardY < GameplayController.TopLimit)
 		{
-			num2 = GameplayController.TopLimit;
+			boardY = GameplayController.TopLimit;
 		}
 		// Rows grow downward in negative Y, so the board's anchor is raised by (rows - 1) row
 		// steps above BotLimit. With radiusMinus 0.06 a step is 0.365; 11 rows give 10 * 0.365 =
 		// 3.65 above BotLimit, never below TopLimit.
-		base.transform.position = new Vector3(base.transform.position.x, num2, base.transform.position.z);
-		Camera main = Camera.main;
-		float num3 = base.transform.position.y - GameplayController.TopLimit;
-		if (num3 < 0f)
+		base.transform.position = new Vector3(base.transform.position.x, boardY, base.transform.position.z);
+		Camera mainCamera = Camera.main;
+		float cameraY = base.transform.position.y - GameplayController.TopLimit;
+		if (cameraY < 0f)
 		{
-			num3 = 0f;
+			cameraY = 0f;
 		}
 		// The camera rises by the amount the board sits above TopLimit and is clamped at zero, so
 		// short maps keep the camera at its rest height.
-		main.transform.position = new Vector3(main.transform.position.x, num3, main.transform.position.z);
+		mainCamera.transform.position = new Vector3(mainCamera.transform.position.x, cameraY, mainCamera.transform.position.z);
 		currentLoadState = 0;
 	}
 
@@ -110,41 +110,40 @@ public partial class BubbleBoard : IBubbleBoard
 
 	public Position GetNearestBallPosition(Vector3 hitPosition, BubbleHolder connectionBall)
 	{
-		float num = float.PositiveInfinity;
+		float nearestDistance = float.PositiveInfinity;
 		ballHitPosition = hitPosition;
 		Position result = new Position(0, 0);
-		List<Position> list = connectionBall.Position.AllAround();
-		List<Position> list2 = new List<Position>();
+		List<Position> aroundPositions = connectionBall.Position.AllAround();
+		List<Position> linkedPositions = new List<Position>();
 		foreach (BubbleHolder linkedBubble in connectionBall.linkedBubbles)
 		{
-			list2.Add(linkedBubble.Position);
+			linkedPositions.Add(linkedBubble.Position);
 		}
-		foreach (Position item in list)
+		foreach (Position candidate in aroundPositions)
 		{
-			bool flag = false;
-			foreach (Position item2 in list2)
+			bool isLinked = false;
+			foreach (Position linkedPosition in linkedPositions)
 			{
-				if (item2.Equals(item))
+				if (linkedPosition.Equals(candidate))
 				{
-					flag = true;
+					isLinked = true;
 				}
 			}
 			// Only cells that no linked bubble already holds are snap candidates. If every cell is
 			// held, the result stays at (0, 0).
-			if (!flag)
+			if (!isLinked)
 			{
 				// For a bubble in the top row (Y 0), any candidate cell with Y above 0 is dropped,
 				// as is the bubble's own cell.
-				if (connectionBall.Position.GetY() == 0 && (item.GetY() > 0 || item.Equals(connectionBall.Position)))
+				if (connectionBall.Position.GetY() == 0 && (candidate.GetY() > 0 || candidate.Equals(connectionBall.Position)))
 				{
 					continue;
 				}
-				Vector3 b = CalculateLocalPosition(item);
-				float num2 = Vector3.Distance(ballHitPosition, b);
-				if (num > num2)
+				float distance = Vector3.Distance(ballHitPosition, CalculateLocalPosition(candidate));
+				if (nearestDistance > distance)
 				{
-					num = num2;
-					result = item;
+					nearestDistance = distance;
+					result = candidate;
 				}
 			}
 		}
@@ -156,10 +155,10 @@ public partial class BubbleBoard : IBubbleBoard
 		Vector3 result = Vector3.zero;
 		// Odd rows shift by half a cell through Displacement(), which gives the hex layout. Z -0.5
 		// puts bubbles in front of the board plane.
-		float x = (float)pos.GetX() * 0.425f + (float)pos.Displacement() * 0.425f / 2f;
+		float x = pos.GetX() * BubbleHolder.BUBBLE_RADIUS + pos.Displacement() * BubbleHolder.BUBBLE_RADIUS / 2f;
 		// reduceY is only read in this file, so the row pitch here is 0.425 plus that value. This
 		// is not the 0.425 - radiusMinus used for scrolling.
-		float y = (float)pos.GetY() * (0.425f + reduceY);
+		float y = pos.GetY() * (BubbleHolder.BUBBLE_RADIUS + reduceY);
 		result = base.transform.TransformPoint(new Vector3(x, y, -0.5f));
 		return result;
 	}
@@ -168,35 +167,35 @@ public partial class BubbleBoard : IBubbleBoard
 	{
 		b.transform.parent = base.transform;
 		Position result = new Position(0, 0);
-		float num = float.PositiveInfinity;
+		float nearestDistance = float.PositiveInfinity;
 		Vector3 position = b.transform.position;
 		position.z = -0.5f;
-		List<int> list = new List<int>();
-		foreach (BubbleHolder _bubble in _bubbleList)
+		List<int> occupiedColumns = new List<int>();
+		foreach (BubbleHolder bubble in _bubbleList)
 		{
-			if (_bubble.Position.GetY() != 0)
+			if (bubble.Position.GetY() != 0)
 			{
 				continue;
 			}
 			// The top row is treated as 12 columns wide (0 to 11). Occupied columns are collected
 			// so that only empty ones are scored.
-			for (int i = 0; i < 12; i++)
+			for (int i = 0; i < MapData.LEVEL_LENGTH; i++)
 			{
-				if (_bubble.Position.GetX() == i)
+				if (bubble.Position.GetX() == i)
 				{
-					list.Add(i);
+					occupiedColumns.Add(i);
 				}
 			}
 		}
-		for (int j = 0; j < 12; j++)
+		for (int j = 0; j < MapData.LEVEL_LENGTH; j++)
 		{
-			if (!list.Contains(j))
+			if (!occupiedColumns.Contains(j))
 			{
-				float num2 = Vector3.Distance(position, CalculateLocalPosition(new Position(j, 0)));
-				if (num2 < num)
+				float distance = Vector3.Distance(position, CalculateLocalPosition(new Position(j, 0)));
+				if (distance < nearestDistance)
 				{
-					num = num2;
-					// num is updated before the free check, so a nearer occupied column still
+					nearestDistance = distance;
+					// nearestDistance is updated before the free check, so a nearer occupied column still
 					// raises the bar for the columns after it.
 					if (isFreePositionX(j))
 					{
@@ -210,9 +209,9 @@ public partial class BubbleBoard : IBubbleBoard
 
 	public bool isFreePositionX(int checkedPos)
 	{
-		foreach (BubbleHolder _bubble in _bubbleList)
+		foreach (BubbleHolder bubble in _bubbleList)
 		{
-			if (_bubble.Position.GetY() == 0 && _bubble.Position.GetX() == checkedPos)
+			if (bubble.Position.GetY() == 0 && bubble.Position.GetX() == checkedPos)
 			{
 				return false;
 			}
@@ -222,8 +221,7 @@ public partial class BubbleBoard : IBubbleBoard
 
 	public void AddFlyingBubbleToTop(BubbleHolder b)
 	{
-		Position topPosition = GetTopPosition(b);
-		b.Position = topPosition;
+		b.Position = GetTopPosition(b);
 		AddFlyingBubble(b);
 	}
 
@@ -254,9 +252,9 @@ public partial class BubbleBoard : IBubbleBoard
 	public void SetBubbleLinks(BubbleHolder bubble)
 	{
 		bubble.linkedBubbles = new List<BubbleHolder>();
-		foreach (Position item in bubble.Position.AllAround())
+		foreach (Position aroundPosition in bubble.Position.AllAround())
 		{
-			BubbleHolder bubbleAtGrid = GetBubbleAtGrid(item);
+			BubbleHolder bubbleAtGrid = GetBubbleAtGrid(aroundPosition);
 			if (!(bubbleAtGrid == null))
 			{
 				bubble.linkedBubbles.Add(bubbleAtGrid);
@@ -272,32 +270,30 @@ public partial class BubbleBoard : IBubbleBoard
 
 	public override int GetRandomColor(Colored.Color lastBulletColor)
 	{
-		int num = -1;
+		int colorCode = -1;
 		if (_bubbleList.Count > 0)
 		{
 			// Loops until the colour is in 1 to 4. If the difficulty is not 1, 2 or 3, the loop
 			// gets no value and never ends.
-			while (num <= 0 || num > 4)
+			while (colorCode <= 0 || colorCode > 4)
 			{
 				// The first shot, or four misses in a row while the same-colour streak is under 2,
 				// pulls a colour from the lowest row. This also resets the miss count.
 				if (lastBulletColor == Colored.Color.NONE || (_failShootsCount == 4 && _sameColorsCount < 2))
 				{
-					num = (int)GetRandomColorFromRows();
+					colorCode = (int)GetRandomColorFromRows();
 					_failShootsCount = 0;
-					UpdateColorsCount((Colored.Color)num, lastBulletColor);
+					UpdateColorsCount((Colored.Color)colorCode, lastBulletColor);
 					continue;
 				}
 				int dificultLevel = LevelEntity.LoadLevel(GlobalData.GetCurrentLevel()).DificultLevel;
 				if (1 == dificultLevel)
 				{
-					Colored.Color randomColorHard = GetRandomColorHard(lastBulletColor);
-					num = (int)randomColorHard;
+					colorCode = (int)GetRandomColorHard(lastBulletColor);
 				}
 				else if (2 == dificultLevel)
 				{
-					Colored.Color randomColorMedium = GetRandomColorMedium(lastBulletColor);
-					num = (int)randomColorMedium;
+					colorCode = (int)GetRandomColorMedium(lastBulletColor);
 				}
 				else
 				{
@@ -305,12 +301,11 @@ public partial class BubbleBoard : IBubbleBoard
 					{
 						continue;
 					}
-					Colored.Color randomColorEasy = GetRandomColorEasy(lastBulletColor);
-					num = (int)randomColorEasy;
+					colorCode = (int)GetRandomColorEasy(lastBulletColor);
 				}
 			}
 		}
-		return num;
+		return colorCode;
 	}
 
 	private Colored.Color GetRandomColorHard(Colored.Color lastBulletColor)
@@ -375,8 +370,7 @@ public partial class BubbleBoard : IBubbleBoard
 
 	private Colored.Color GetRandomColorFromRows()
 	{
-		int minBubbleY = 0;
-		List<BubbleHolder> row = GetRow(minBubbleY);
+		List<BubbleHolder> row = GetRow(0);
 		// An empty board gives an empty row, and then the index is out of range. Callers reach
 		// this only when _bubbleList is non-empty.
 		return row[UnityEngine.Random.Range(0, row.Count)].TheBubble.GetColor();
@@ -384,17 +378,17 @@ public partial class BubbleBoard : IBubbleBoard
 
 	private Colored.Color GetRandomColorFromBoard(Colored.Color excludeColor)
 	{
-		List<BubbleHolder> list = new List<BubbleHolder>();
-		foreach (BubbleHolder _bubble in _bubbleList)
+		List<BubbleHolder> candidates = new List<BubbleHolder>();
+		foreach (BubbleHolder bubble in _bubbleList)
 		{
-			if (_bubble.TheBubble.GetColor() != excludeColor && _bubble.TheBubble.GetColor() != 0)
+			if (bubble.TheBubble.GetColor() != excludeColor && bubble.TheBubble.GetColor() != Colored.Color.NONE)
 			{
-				list.Add(_bubble);
+				candidates.Add(bubble);
 			}
 		}
-		if (list.Count > 0)
+		if (candidates.Count > 0)
 		{
-			return list[UnityEngine.Random.Range(0, list.Count)].TheBubble.GetColor();
+			return candidates[UnityEngine.Random.Range(0, candidates.Count)].TheBubble.GetColor();
 		}
 		// When no other colour is on the board, the excluded colour is returned, so repeats are
 		// still possible.
@@ -403,66 +397,66 @@ public partial class BubbleBoard : IBubbleBoard
 
 	private Colored.Color GetRandomColorFromScreen(Colored.Color excludeColor)
 	{
-		List<BubbleHolder> list = new List<BubbleHolder>();
-		foreach (BubbleHolder _bubble in _bubbleList)
+		List<BubbleHolder> candidates = new List<BubbleHolder>();
+		foreach (BubbleHolder bubble in _bubbleList)
 		{
-			if (_bubble.TheBubble.GetComponent<Renderer>().isVisible && _bubble.TheBubble.GetColor() != excludeColor)
+			if (bubble.TheBubble.GetComponent<Renderer>().isVisible && bubble.TheBubble.GetColor() != excludeColor)
 			{
-				list.Add(_bubble);
+				candidates.Add(bubble);
 			}
 		}
-		if (list.Count > 0)
+		if (candidates.Count > 0)
 		{
-			return list[UnityEngine.Random.Range(0, list.Count)].TheBubble.GetColor();
+			return candidates[UnityEngine.Random.Range(0, candidates.Count)].TheBubble.GetColor();
 		}
 		return excludeColor;
 	}
 
 	private Colored.Color GetRandomMatchedColorFromScreen(Colored.Color excludeColor)
 	{
-		List<BubbleHolder> list = new List<BubbleHolder>();
-		foreach (BubbleHolder _bubble in _bubbleList)
+		List<BubbleHolder> candidates = new List<BubbleHolder>();
+		foreach (BubbleHolder bubble in _bubbleList)
 		{
-			if (_bubble.TheBubble.GetComponent<Renderer>().isVisible && _bubble.TheBubble.GetColor() != excludeColor && BubbleHasColorLink(_bubble))
+			if (bubble.TheBubble.GetComponent<Renderer>().isVisible && bubble.TheBubble.GetColor() != excludeColor && BubbleHasColorLink(bubble))
 			{
-				list.Add(_bubble);
+				candidates.Add(bubble);
 			}
 		}
-		List<BubbleHolder> list2 = list.OrderBy((BubbleHolder b) => b.Position.GetY()).ToList();
-		if (list2.Count > 0)
+		List<BubbleHolder> orderedByY = candidates.OrderBy((BubbleHolder b) => b.Position.GetY()).ToList();
+		if (orderedByY.Count > 0)
 		{
-			return list2[0].TheBubble.GetColor();
+			return orderedByY[0].TheBubble.GetColor();
 		}
 		return Colored.Color.NONE;
 	}
 
 	private List<BubbleHolder> GetRow(int minBubbleY)
 	{
-		List<BubbleHolder> list = new List<BubbleHolder>();
-		foreach (BubbleHolder _bubble in _bubbleList)
+		List<BubbleHolder> rowBubbles = new List<BubbleHolder>();
+		foreach (BubbleHolder bubble in _bubbleList)
 		{
 			// Only Colored bubbles can lower the row index, and the search starts at 0. The row
 			// that is returned holds every kind of bubble at that Y.
-			if (_bubble.Position.GetY() < minBubbleY && _bubble.TheBubble is Colored)
+			if (bubble.Position.GetY() < minBubbleY && bubble.TheBubble is Colored)
 			{
-				minBubbleY = _bubble.Position.GetY();
+				minBubbleY = bubble.Position.GetY();
 			}
 		}
-		foreach (BubbleHolder _bubble2 in _bubbleList)
+		foreach (BubbleHolder bubble in _bubbleList)
 		{
-			if (_bubble2.Position.GetY() == minBubbleY)
+			if (bubble.Position.GetY() == minBubbleY)
 			{
-				list.Add(_bubble2);
+				rowBubbles.Add(bubble);
 			}
 		}
-		return list;
+		return rowBubbles;
 	}
 
 	private bool BubbleHasColorLink(BubbleHolder bubble)
 	{
 		foreach (BubbleHolder linkedBubble in bubble.linkedBubbles)
 		{
-			if (linkedBubble.TheBubble.GetColor() == bubble.TheBubble.GetColor() && bubble.TheBubble.GetColor() != 0)
+			if (linkedBubble.TheBubble.GetColor() == bubble.TheBubble.GetColor() && bubble.TheBubble.GetColor() != Colored.Color.NONE)
 			{
 				return true;
 			}
@@ -520,14 +514,14 @@ public partial class BubbleBoard : IBubbleBoard
 
 	private void UpdateLoadingMap()
 	{
-		int num = currentLoadState;
+		int firstIndex = currentLoadState;
 		// With bubbleCreatePerFrame this large, the whole map is built in one frame. If the map
 		// has no entries, the first index throws.
 		for (int i = 0; i < bubbleCreatePerFrame; i++)
 		{
-			Position pos = mapData.BubbleData[num + i];
+			Position pos = mapData.BubbleData[firstIndex + i];
 			CreateBubbleAt(pos);
-			currentLoadState = num + i + 1;
+			currentLoadState = firstIndex + i + 1;
 			if (currentLoadState > mapData.BubbleData.Count - 1)
 			{
 				didFinishLoading = true;
@@ -543,23 +537,23 @@ public partial class BubbleBoard : IBubbleBoard
 		// The Y values are negative, so starting at 0 tracks the deepest row. The world positions
 		// start from the anchor and BotWall.
 		lowestBubbleY = 0f;
-		foreach (BubbleHolder _bubble in _bubbleList)
+		foreach (BubbleHolder bubble in _bubbleList)
 		{
-			if (_bubble == null)
+			if (bubble == null)
 			{
 				continue;
 			}
-			if (lowestBubbleY > (float)_bubble.Position.GetY())
+			if (lowestBubbleY > bubble.Position.GetY())
 			{
-				lowestBubbleY = _bubble.Position.GetY();
+				lowestBubbleY = bubble.Position.GetY();
 			}
-			if (_bubble.transform.position.y < lowestBubblePos)
+			if (bubble.transform.position.y < lowestBubblePos)
 			{
-				lowestBubblePos = _bubble.transform.position.y;
+				lowestBubblePos = bubble.transform.position.y;
 			}
-			if (_bubble.transform.position.y > highestBubblePos)
+			if (bubble.transform.position.y > highestBubblePos)
 			{
-				highestBubblePos = _bubble.transform.position.y;
+				highestBubblePos = bubble.transform.position.y;
 			}
 		}
 		_gameplayController.LowestBubblePos = lowestBubblePos;
@@ -584,59 +578,59 @@ public partial class BubbleBoard : IBubbleBoard
 
 	private void UpdateMoving()
 	{
-		float num = 0.425f - radiusMinus;
+		float rowStep = BubbleHolder.BUBBLE_RADIUS - radiusMinus;
 		// Same target rule as the camera, but without the -9 case; this moves the board itself.
-		float num2 = (-lowestBubbleY * num >= GameplayController.TopLimit - GameplayController.BotLimit) ? (-lowestBubbleY * num + GameplayController.BotLimit) : GameplayController.TopLimit;
-		float num3 = base.transform.position.y - num2;
-		if (Mathf.Abs(num3) > movingspeed)
+		float targetY = (-lowestBubbleY * rowStep >= GameplayController.TopLimit - GameplayController.BotLimit) ? (-lowestBubbleY * rowStep + GameplayController.BotLimit) : GameplayController.TopLimit;
+		float offset = base.transform.position.y - targetY;
+		if (Mathf.Abs(offset) > movingspeed)
 		{
-			float num4 = (!(num3 > 0f)) ? movingspeed : (0f - movingspeed);
-			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y + num4, base.transform.position.z);
+			float step = (!(offset > 0f)) ? movingspeed : (0f - movingspeed);
+			base.transform.position = new Vector3(base.transform.position.x, base.transform.position.y + step, base.transform.position.z);
 		}
 		else
 		{
-			base.transform.position = new Vector3(base.transform.position.x, num2, base.transform.position.z);
+			base.transform.position = new Vector3(base.transform.position.x, targetY, base.transform.position.z);
 			needUpdateMoving = false;
 		}
 	}
 
 	private void UpdateBoardCameraMoving()
 	{
-		float num = 0.425f - radiusMinus;
+		float rowStep = BubbleHolder.BUBBLE_RADIUS - radiusMinus;
 		// Camera target: once the rows below the anchor (-lowestBubbleY * row step) span at least
 		// TopLimit - BotLimit, the lowest row is held at BotLimit; otherwise the board rests at
 		// TopLimit. A lowest row of -9 is also forced to TopLimit.
-		float num2 = (-lowestBubbleY * num >= GameplayController.TopLimit - GameplayController.BotLimit && lowestBubbleY != -9f) ? (-lowestBubbleY * num + GameplayController.BotLimit) : GameplayController.TopLimit;
+		float targetY = (-lowestBubbleY * rowStep >= GameplayController.TopLimit - GameplayController.BotLimit && lowestBubbleY != -9f) ? (-lowestBubbleY * rowStep + GameplayController.BotLimit) : GameplayController.TopLimit;
 		// Offset of the board, relative to the camera, from that target. The camera moves by at
 		// most movingspeed per frame, then snaps and clears needUpdateMoving.
-		float num3 = 0f - boardCamera.transform.position.y + base.transform.position.y - num2;
-		if (Mathf.Abs(num3) > movingspeed)
+		float offset = 0f - boardCamera.transform.position.y + base.transform.position.y - targetY;
+		if (Mathf.Abs(offset) > movingspeed)
 		{
-			float num4 = (!(num3 > 0f)) ? (0f - movingspeed) : movingspeed;
-			boardCamera.transform.position = new Vector3(boardCamera.transform.position.x, boardCamera.transform.position.y + num4, boardCamera.transform.position.z);
+			float step = (!(offset > 0f)) ? (0f - movingspeed) : movingspeed;
+			boardCamera.transform.position = new Vector3(boardCamera.transform.position.x, boardCamera.transform.position.y + step, boardCamera.transform.position.z);
 		}
 		else
 		{
-			boardCamera.transform.position = new Vector3(boardCamera.transform.position.x, boardCamera.transform.position.y + num3, boardCamera.transform.position.z);
+			boardCamera.transform.position = new Vector3(boardCamera.transform.position.x, boardCamera.transform.position.y + offset, boardCamera.transform.position.z);
 			needUpdateMoving = false;
 		}
 	}
 
 	public bool MeetAnyBubble(Vector3 pos, bool matchBounce = false)
 	{
-		foreach (BubbleHolder _bubble in _bubbleList)
+		foreach (BubbleHolder bubble in _bubbleList)
 		{
 			// Bounce bubbles take no hits unless matchBounce is set.
-			if (_bubble == null || (!matchBounce && _bubble.TheBubble is Bounce))
+			if (bubble == null || (!matchBounce && bubble.TheBubble is Bounce))
 			{
 				continue;
 			}
 			// Bubbles with six links are fully enclosed and cannot be hit, so they are skipped.
-			if (_bubble.linkedBubbles.Count >= 6)
+			if (bubble.linkedBubbles.Count >= 6)
 			{
 				continue;
 			}
-			if (MeetBubble(pos, _bubble) != null)
+			if (MeetBubble(pos, bubble) != null)
 			{
 				return true;
 			}
@@ -646,9 +640,9 @@ public partial class BubbleBoard : IBubbleBoard
 
 	private BubbleHolder MeetBubble(Vector3 pos, BubbleHolder b)
 	{
-		float num = 0.2f;
+		float hitHalfSize = 0.2f;
 		// The hit box is about 0.2 in each axis; vertically it grows by reduceY.
-		if (Mathf.Abs(b.transform.position.y - pos.y) < num + reduceY && Mathf.Abs(b.transform.position.x - pos.x) < num)
+		if (Mathf.Abs(b.transform.position.y - pos.y) < hitHalfSize + reduceY && Mathf.Abs(b.transform.position.x - pos.x) < hitHalfSize)
 		{
 			return b;
 		}
