@@ -27,12 +27,12 @@ public class AchievementsPrefs : BasePrefs
 
     private static List<Achievement> NewList()
     {
-        List<Achievement> list = new List<Achievement>();
+        List<Achievement> achievements = new List<Achievement>();
         for (int i = 0; i < missionStars.Length; i++)
         {
-            list.Add(new Achievement(missionStars[i], rewards[i % rewards.Length], 1 + i / rewards.Length));
+            achievements.Add(new Achievement(missionStars[i], rewards[i % rewards.Length], 1 + i / rewards.Length));
         }
-        return list;
+        return achievements;
     }
 
     private static void SaveAchievementList()

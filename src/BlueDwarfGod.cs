@@ -16,7 +16,7 @@ public class BlueDwarfGod : SpecialAbility
 
         List<BubbleHolder> killList = new List<BubbleHolder>();
         killList.Add(holder);
-        int diffY = holder.Position.GetY();
+        int yPos = holder.Position.GetY();
         int timeSpace = 2;
         foreach (BubbleHolder item in boardBubbles)
         {
@@ -24,7 +24,7 @@ public class BlueDwarfGod : SpecialAbility
                 continue;
             if (item == holder)
                 continue;
-            if (IsKillable(item, diffY))
+            if (IsKillable(item, yPos))
             {
                 // Delay spreads outward from the holder: a bubble 3 columns away gets 3 * 2 = 6.
                 item.dieDelayCount = (Mathf.Abs(holder.Position.GetX() - item.Position.GetX()));
@@ -45,7 +45,7 @@ public class BlueDwarfGod : SpecialAbility
     {
         List<BubbleHolder> killList = new List<BubbleHolder>();
         killList.Add(bubbleHolder);
-        int diffY = bubbleHolder.Position.GetY();
+        int yPos = bubbleHolder.Position.GetY();
         foreach (BubbleHolder item in boardBubbles)
         {
             if (killList.Contains(item))
@@ -53,7 +53,7 @@ public class BlueDwarfGod : SpecialAbility
             if (item == bubbleHolder)
                 continue;
 
-            if (IsKillable(item, diffY))
+            if (IsKillable(item, yPos))
             {
                 item.markedToKill = true;
                 killList.Add(item);

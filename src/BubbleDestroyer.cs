@@ -183,13 +183,13 @@ public class BubbleDestroyer : MonoBehaviour {
     /// </summary>
     private void CollectToDrop() 
     {
-        List<BubbleHolder> securedBubble = new List<BubbleHolder>();
+        List<BubbleHolder> securedBubbles = new List<BubbleHolder>();
         foreach (var bubble in boardList)
         {
             if (IsTopHolder(bubble))
             {
-                securedBubble.Add(bubble);
-                FillSecuredList(securedBubble, bubble);
+                securedBubbles.Add(bubble);
+                FillSecuredList(securedBubbles, bubble);
             }
         }
 
@@ -200,7 +200,7 @@ public class BubbleDestroyer : MonoBehaviour {
                 continue;
             }
 
-            if (securedBubble.Contains(bubble))
+            if (securedBubbles.Contains(bubble))
             {
                 continue;
             }
@@ -224,17 +224,17 @@ public class BubbleDestroyer : MonoBehaviour {
             && (b.TheBubble is Chameleon || b.TheBubble.GetColor() != Colored.NONE);
     }
 
-    private void FillSecuredList(List<BubbleHolder> list, BubbleHolder bubble)
+    private void FillSecuredList(List<BubbleHolder> securedBubbles, BubbleHolder bubble)
     {
 
         foreach (var next in bubble.linkedBubbles)
         {
-            if(list.Contains(next) || Contains(next) || next.markedToKill) {
+            if(securedBubbles.Contains(next) || Contains(next) || next.markedToKill) {
                 continue;
             }
 
-            list.Add(next);
-            FillSecuredList(list, next);
+            securedBubbles.Add(next);
+            FillSecuredList(securedBubbles, next);
         }
     }
 

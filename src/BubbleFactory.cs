@@ -266,10 +266,10 @@ public class BubbleFactory : MonoBehaviour
 
 	private Colored.Color GetColor(string ID)
 	{
-		var _cod = GetCode(ID);
+		var code = GetCode(ID);
 		// The first letter of a code gives the colour. Codes starting with "s", "d", "h" or "_"
 		// give NONE.
-		var codeColor = _cod.Substring(0, 1);
+		var codeColor = code.Substring(0, 1);
 
         switch (codeColor) {
             case "b":

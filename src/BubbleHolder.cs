@@ -38,7 +38,7 @@ public class BubbleHolder : MonoBehaviour
 
 	public Position Position { get; set; }
 
-	private IEnumerator courutineNearestBall;
+	private IEnumerator nearestBallCoroutine;
 	public Action<BubbleHolder> OnFlyingBubbleCollision = (a) => { };
 
 	public int PopDelay = 1;
@@ -108,13 +108,13 @@ public class BubbleHolder : MonoBehaviour
 	/// Switches the body to dynamic and enables the collider before applying force. A bubble that
 	/// sat kinematic in hand would otherwise ignore the push.
 	/// </summary>
-	public void AddForce(Vector2 direction, int x = speed)
+	public void AddForce(Vector2 direction, int force = speed)
 	{
 		if (Collider != null && rb != null)
 		{
 			Collider.enabled = true;
 			rb.isKinematic = false;
-			rb.AddForce(direction.normalized * x);
+			rb.AddForce(direction.normalized * force);
 		}
 	}
 
@@ -308,17 +308,17 @@ public class BubbleHolder : MonoBehaviour
 
 	public void StartFly()
 	{
-		courutineNearestBall = GetNearestBallContact();
-		StartCoroutine(courutineNearestBall);
+		nearestBallCoroutine = GetNearestBallContact();
+		StartCoroutine(nearestBallCoroutine);
 	}
 
 	public void StopFly()
 	{
-		if (courutineNearestBall != null)
+		if (nearestBallCoroutine != null)
 		{
-			StopCoroutine(courutineNearestBall);
+			StopCoroutine(nearestBallCoroutine);
 		}
-		courutineNearestBall = null;
+		nearestBallCoroutine = null;
 	}
 
 	private float overlapCircleRadius = 0.5f;

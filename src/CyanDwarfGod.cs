@@ -15,14 +15,14 @@ public class CyanDwarfGod : SpecialAbility
         holder.TheBubble.GetComponent<SpriteRenderer>().enabled = false;
         List<BubbleHolder> killList = new List<BubbleHolder>();
         killList.Add(holder);
-        int diffX = holder.Position.GetX();
+        int xPos = holder.Position.GetX();
         foreach (BubbleHolder item in boardBubbles)
         {
             if (killList.Contains(item))
                 continue;
             if (item == holder)
                 continue;
-            if (IsKillable(item, diffX))
+            if (IsKillable(item, xPos))
             {
                 // Delay grows with horizontal distance, but every victim shares the holder's X, so
                 // this is always 0 here.

@@ -75,9 +75,9 @@ public class DwarfController : MonoBehaviour {
 
 	public void ChangeDirection(Vector3 touchPosition)
 	{
-		Vector3 kek = touchPosition - _CenterPosition.position;
+		Vector3 aimDirection = touchPosition - _CenterPosition.position;
 		
-			float angle = Mathf.Atan2(kek.y, kek.x) * Mathf.Rad2Deg;
+			float angle = Mathf.Atan2(aimDirection.y, aimDirection.x) * Mathf.Rad2Deg;
 
 	        // Facing flips at 90 degrees, but while TurnUp plays the thrower always faces the
 	        // default way.

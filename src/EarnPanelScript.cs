@@ -90,7 +90,7 @@ public class EarnPanelScript : MonoBehaviour {
     }
 
     public void _TwitterConnect() {
-        SocialManager.GetInstance().LoginToTwitter(OnTwitterLogin => {
+        SocialManager.GetInstance().LoginToTwitter(connected => {
             twitterConnectPanel.SetActive(isServiceAvialable(Service.TwitterConnect));
         });
     }

@@ -64,16 +64,16 @@ public class FBSendLivesDialog : MonoBehaviour
         }
 
         Dictionary<string, object> dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-        List<object> scoresList = dict["data"] as List<object>;
+        List<object> friendsList = dict["data"] as List<object>;
 
-        if (scoresList.Count == 0)
+        if (friendsList.Count == 0)
         {
             return;
         }
         
-        foreach (object score in scoresList)
+        foreach (object friendEntry in friendsList)
         {
-            var entry = (Dictionary<string, object>)score;
+            var entry = (Dictionary<string, object>)friendEntry;
 
             string id = Convert.ToString(entry["id"]);
             string name = Convert.ToString(entry["name"]);
@@ -89,12 +89,12 @@ public class FBSendLivesDialog : MonoBehaviour
     {
         foreach (var user in usersList)
         {
-            GameObject obj = Instantiate(prefab) as GameObject;
+            GameObject row = Instantiate(prefab) as GameObject;
 
-            obj.transform.SetParent(panel);
-            obj.transform.localScale = Vector3.one;
+            row.transform.SetParent(panel);
+            row.transform.localScale = Vector3.one;
 
-            FBSendLivesItem item = obj.GetComponent<FBSendLivesItem>();
+            FBSendLivesItem item = row.GetComponent<FBSendLivesItem>();
             item.Set(user.id, user.name);
             item.sendLivesDialog = this;
         }

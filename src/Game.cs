@@ -203,21 +203,21 @@ public class Game : MonoBehaviour
             rv.Stars = resStars;
             CreditsManager.Instance.GiveCurrency("LevelComplete", "Stars", resStars - oldStars);
         }
-        int num = 0;
+        int unlockedLevel = 0;
         // Finishing the last listed level unlocks the next number.
         if (rv.Number == LevelPrefs.LevelList.Count)//If we were in new level
         {
-            num = LevelPrefs.LevelList.Count + 1;
+            unlockedLevel = LevelPrefs.LevelList.Count + 1;
         }
         else
         {
-            num = LevelPrefs.LevelList.Count;
+            unlockedLevel = LevelPrefs.LevelList.Count;
         }
-        // Completed and the unlock flags are set only while num is 250 or less.
-        if (num <= 250)
+        // Completed and the unlock flags are set only while unlockedLevel is 250 or less.
+        if (unlockedLevel <= 250)
         {
             rv.Completed = true;
-            LevelSelectController.NewUnlockedLevel = num;
+            LevelSelectController.NewUnlockedLevel = unlockedLevel;
             LevelSelectController.needUpdateMoveSquirrelIcon = true;
         }
         AnalyticsManager.Instance.LogLevelWin(rv.Number, rv.Stars);

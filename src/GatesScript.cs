@@ -24,9 +24,9 @@ public class GatesScript : MonoBehaviour {
     }
 
     private void Open() {
-        UnityEngine.UI.Image _image = GetComponent<UnityEngine.UI.Image>();
-        _image.sprite = unlockedSprite;
-        _image.raycastTarget = false;
+        UnityEngine.UI.Image image = GetComponent<UnityEngine.UI.Image>();
+        image.sprite = unlockedSprite;
+        image.raycastTarget = false;
         GetComponent<UnityEngine.UI.Button>().enabled = false;
         transform.GetChild(1).gameObject.SetActive(false);
     }

@@ -41,15 +41,15 @@ public class GemController : MonoBehaviour
 
     private void NewGemThrow(Vector3 pos, Colored.Color color)
     {
-        GameObject facePref = Instantiate(gemCounter == 0 ? facePrefab : facePrefab);
+        GameObject gem = Instantiate(gemCounter == 0 ? facePrefab : facePrefab);
         // Keeps local values on reparent, then places the gem at the given world position.
-        facePref.transform.SetParent(transform, false);
-        facePref.transform.position = pos;
-        facePref.gameObject.SetActive(true);
-        var anim = facePref.GetComponent<Animator>();
+        gem.transform.SetParent(transform, false);
+        gem.transform.position = pos;
+        gem.gameObject.SetActive(true);
+        var anim = gem.GetComponent<Animator>();
         anim.enabled = true;
         // The bool name is the gem name plus "Falling", for example "RubyFalling".
         anim.SetBool(COLORED_GEM[color] +"Falling", true);
-        facePref.GetComponent<Image>().color = Color.white;
+        gem.GetComponent<Image>().color = Color.white;
     }
 }

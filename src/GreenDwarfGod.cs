@@ -41,10 +41,10 @@ public class GreenDwarfGod : SpecialAbility
             // Row offset must be 1 to 3, so the hit row itself and rows above are excluded; e.g.
             // posY 5 covers rows 6, 7 and 8.
             bool toFourHexBelow = (neighbor.Position.GetY() - posY > 0 && neighbor.Position.GetY() - posY < 4);
-            bool fromTop = (neighbor.Position.GetX() - posX == 0 || neighbor.Position.GetX() - posX == 1 || neighbor.Position.GetX() - posX == -1);
+            bool nearColumn = (neighbor.Position.GetX() - posX == 0 || neighbor.Position.GetX() - posX == 1 || neighbor.Position.GetX() - posX == -1);
             if (toFourHexBelow)
             {
-                if (fromTop)
+                if (nearColumn)
                 {
                     // Runs on the neighbour, so the delayed change proceeds on that holder's own
                     // coroutines.
@@ -53,10 +53,10 @@ public class GreenDwarfGod : SpecialAbility
             }
         }
 
-        List<BubbleHolder> _killedBubbles = new List<BubbleHolder>();
-        _killedBubbles.Add(bubbleHolder);
+        List<BubbleHolder> killedBubbles = new List<BubbleHolder>();
+        killedBubbles.Add(bubbleHolder);
         // Only the god bubble is killed; the others are recoloured, not destroyed.
-        return new DestroyRange(_killedBubbles, 0f, 0.5f);
+        return new DestroyRange(killedBubbles, 0f, 0.5f);
     }
 
     /// <summary>
@@ -85,10 +85,10 @@ public class GreenDwarfGod : SpecialAbility
             }
 
             bool toFourHexBelow = (bubble.Position.GetY() - posY > 0 && bubble.Position.GetY() - posY < 4);
-            bool fromTop = (bubble.Position.GetX() - posX == 0 || bubble.Position.GetX() - posX == 1 || bubble.Position.GetX() - posX == -1);
+            bool nearColumn = (bubble.Position.GetX() - posX == 0 || bubble.Position.GetX() - posX == 1 || bubble.Position.GetX() - posX == -1);
             if (toFourHexBelow)
             {
-                if (fromTop)
+                if (nearColumn)
                 {
                     killedBubbles.Add(bubble);
                 }

@@ -15,7 +15,7 @@ public class ImmortalLives : BasePrefs
     /// Milestone levels whose completion grants the bonus, each at most once.
     /// </summary>
     private static readonly int[] levels = { 75, 150, 225, 300 };
-    private static Action th;
+    private static Action noOpCallback;
     /// <summary>
     /// Singleton Instance
     /// </summary>
@@ -70,13 +70,13 @@ public class ImmortalLives : BasePrefs
             DateTime newTime = trigger.GetTime().AddHours(duration);
             trigger.SaveTime(newTime);
         } else {
-            if (th == null)
+            if (noOpCallback == null)
             {
                 // StartTimer calls its callback unconditionally, so a cached no-op stands in when
                 // no callback is needed.
-                th = () => { };
+                noOpCallback = () => { };
             }
-            StartTimer(th, duration);
+            StartTimer(noOpCallback, duration);
         }
     }
     /// <summary>

@@ -16,9 +16,9 @@ public class InviteFriendPowerupItemView : MonoBehaviour
 
     public Text countText;
 
-    public void UpdateValues(int curreentCount)
+    public void UpdateValues(int currentCount)
     {
-            countText.text = string.Format("{0}/{1}", curreentCount, countToGet);
+            countText.text = string.Format("{0}/{1}", currentCount, countToGet);
     }
 
     public bool IsSurpriseGeted()

@@ -221,12 +221,12 @@ public class InviteFriendsScript : MonoBehaviour
         }
 
         var dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-        var scoresList = dict["data"] as List<object>;
+        var friendsList = dict["data"] as List<object>;
 
         newElementsList = new List<Node>();
-        foreach (object score in scoresList)
+        foreach (object friendEntry in friendsList)
         {
-            var entry = (Dictionary<string, object>)score;
+            var entry = (Dictionary<string, object>)friendEntry;
             var picture = (Dictionary<string, object>)entry["picture"];
             var data = (Dictionary<string, object>)picture["data"];
 
@@ -240,7 +240,7 @@ public class InviteFriendsScript : MonoBehaviour
 
         // A next-page link is kept in nextUrl but not followed here; the current page is shown in
         // every branch.
-        if (dict.ContainsKey("paging") && scoresList.Count > 0)    // has something to load on new page
+        if (dict.ContainsKey("paging") && friendsList.Count > 0)    // has something to load on new page
         {
             var paging = (Dictionary<string, object>)dict["paging"];
 
@@ -281,9 +281,9 @@ public class InviteFriendsScript : MonoBehaviour
     {
         // Sends the request to players who don't use the app yet; the ids in the reply's "to"
         // field are counted as invited.
-        List<object> friendsArray = new List<object>() { "app_non_users" };
+        List<object> filters = new List<object>() { "app_non_users" };
 
-        FB.AppRequest("Come play with me", null, friendsArray, null, null, string.Empty, string.Empty, delegate(IAppRequestResult result)
+        FB.AppRequest("Come play with me", null, filters, null, null, string.Empty, string.Empty, delegate(IAppRequestResult result)
         {
             if (!string.IsNullOrEmpty(result.Error))  // isue during loading
             {

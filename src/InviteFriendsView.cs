@@ -16,10 +16,10 @@ public class InviteFriendsView : MonoBehaviour
     {
         for (int i = 0; i < newFriendsList.Count; i++)
         {
-            GameObject obj = GameObject.Instantiate(itemPref) as GameObject;
-            obj.transform.parent = transform;
-            obj.transform.localScale = Vector3.one;
-            nodes.Add(obj.GetComponent<InviteFriendItemScript>());
+            GameObject row = GameObject.Instantiate(itemPref) as GameObject;
+            row.transform.parent = transform;
+            row.transform.localScale = Vector3.one;
+            nodes.Add(row.GetComponent<InviteFriendItemScript>());
         }
         RectTransform rt = GetComponent<RectTransform>();
         GridLayoutGroup grid = GetComponent<GridLayoutGroup>();

@@ -11,14 +11,14 @@ public class LevelLoader : MonoBehaviour
     /// </summary>
     public static LevelLoader Instance()
     {
-        GameObject _levelLoaderPrefab = GameObject.Find("_levelLoader");
-        if (_levelLoaderPrefab == null)
+        GameObject loaderObject = GameObject.Find("_levelLoader");
+        if (loaderObject == null)
         {
-            _levelLoaderPrefab = new GameObject();
-            _levelLoaderPrefab.name = "_levelLoader";
-            _levelLoaderPrefab.AddComponent<LevelLoader>();
+            loaderObject = new GameObject();
+            loaderObject.name = "_levelLoader";
+            loaderObject.AddComponent<LevelLoader>();
         }
-        return _levelLoaderPrefab.GetComponent<LevelLoader>();
+        return loaderObject.GetComponent<LevelLoader>();
     }
 
 

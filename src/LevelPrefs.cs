@@ -66,28 +66,28 @@ public class LevelPrefs : BasePrefs
     /// </summary>
     public static void NextLvlInit()
     {
-        int usingLevel = LevelList.Count + 1;
+        int nextLevel = LevelList.Count + 1;
         int currentLevel = LevelList.Count;
 
-        GateData currentStatus = GatePrefs.GetCurrentByLevelNumber(currentLevel);
-        GateData usingStatus = GatePrefs.GetCurrentByLevelNumber(usingLevel);
+        GateData currentGate = GatePrefs.GetCurrentByLevelNumber(currentLevel);
+        GateData nextGate = GatePrefs.GetCurrentByLevelNumber(nextLevel);
 
-        if (usingLevel <= 250)
+        if (nextLevel <= 250)
         {
             // Inside the same gate it unlocks freely; crossing into a new gate needs the current
             // gate's State to be 1.
-            if (currentStatus == usingStatus)
+            if (currentGate == nextGate)
             {
-                if (IsLevelNew(usingLevel))
+                if (IsLevelNew(nextLevel))
                 {
-                    LevelList.Add(new LevelData(usingLevel, false, 0, 0));
+                    LevelList.Add(new LevelData(nextLevel, false, 0, 0));
                 }
             }
-            else if (currentStatus.State == 1)
+            else if (currentGate.State == 1)
             {
-                if (IsLevelNew(usingLevel))
+                if (IsLevelNew(nextLevel))
                 {
-                    LevelList.Add(new LevelData(usingLevel, false, 0, 0));
+                    LevelList.Add(new LevelData(nextLevel, false, 0, 0));
                 }
             }
         }

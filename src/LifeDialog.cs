@@ -21,7 +21,7 @@ public class LifeDialog : MonoBehaviour
     private void Start()
     {
         // This handler is removed when the dialog is destroyed.
-        StoreEvents.OnCurrencyBalanceChanged += onBalanceChanged = (arg1, arg2, arg3) =>
+        StoreEvents.OnCurrencyBalanceChanged += onBalanceChanged = (virtualCurrency, balance, amountAdded) =>
         {
             if (currentBalance != null)
             {

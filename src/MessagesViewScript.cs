@@ -42,10 +42,10 @@ public class MessagesViewScript : MonoBehaviour
     {
         for (int i = 0; i < newRequestsList.Count; i++)
         {
-            GameObject obj = GameObject.Instantiate(itemPref) as GameObject;
-            obj.transform.parent = transform;
-            obj.transform.localScale = Vector3.one;
-            nodes.Add(obj.GetComponent<MessagesItemSript>());
+            GameObject row = GameObject.Instantiate(itemPref) as GameObject;
+            row.transform.parent = transform;
+            row.transform.localScale = Vector3.one;
+            nodes.Add(row.GetComponent<MessagesItemSript>());
         }
         RectTransform rt = GetComponent<RectTransform>();
         GridLayoutGroup grid = GetComponent<GridLayoutGroup>();

@@ -51,9 +51,9 @@ public class MonetisationDialogScript : MonoBehaviour {
         AnalyticsManager.Instance.LogScreen("Monetisation Earn");
     }
 
-    private void MoveInHierarchy (Transform transform, int delta) {
-        int index = transform.GetSiblingIndex();
-        transform.SetSiblingIndex(index + delta);
+    private void MoveInHierarchy (Transform tab, int delta) {
+        int index = tab.GetSiblingIndex();
+        tab.SetSiblingIndex(index + delta);
     }
 
 

@@ -85,8 +85,8 @@ public class NavigationStack{
 			}
 		}
 
-		foreach(Naviable res in dialogs) {
-			stack.Remove(res);
+		foreach(Naviable dialog in dialogs) {
+			stack.Remove(dialog);
 		}
 		dialogs = null;
 	}

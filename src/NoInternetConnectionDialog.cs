@@ -5,12 +5,12 @@ public class NoInternetConnectionDialog : MonoBehaviour {
     /// The first instance becomes the persistent singleton across scenes. Later copies destroy
     /// themselves.
     /// </summary>
-    public static NoInternetConnectionDialog instantiate;
+    public static NoInternetConnectionDialog instance;
     public TPDialog dialog;
     
     public void Awake() {
-        if (instantiate == null) {
-            instantiate = this;
+        if (instance == null) {
+            instance = this;
             DontDestroyOnLoad(gameObject);
         } else {
             Destroy(gameObject);

@@ -171,11 +171,11 @@ public class NotificationManager : MonoBehaviour
     /// </summary>
     public void ClosestAchievementNotification()
     {
-        var previos = AchievementsPrefs.GetPreviosAchivmentValue();
+        var previous = AchievementsPrefs.GetPreviosAchivmentValue();
         var current = AchievementsPrefs.GetClosestAchievmentValue();
         // The reminder is only rescheduled when the closest star target has grown past the
         // previous value. It is cancelled first, so the weekly cycle restarts.
-        if (current > previos && SettingsScript.isNotificationsEnabled)
+        if (current > previous && SettingsScript.isNotificationsEnabled)
         {
             CancelNotification((int) NotificationType.StarAchievement);
             SendRepeatingNotification((int)NotificationType.StarAchievement, WEEK, WEEK,
@@ -247,15 +247,15 @@ public class NotificationManager : MonoBehaviour
         char[] delimiterChars = { ',' };
         // The expected format is "id,target,hours". A literal "null" in a slot means the field is
         // absent. Int32.Parse throws on a non-numeric id or hours value.
-        string[] arr = id.Split(delimiterChars);
-        notificationId = Int32.Parse(arr[0]);
-        if (arr.Length > 1 && !arr[1].Equals("null"))
+        string[] parts = id.Split(delimiterChars);
+        notificationId = Int32.Parse(parts[0]);
+        if (parts.Length > 1 && !parts[1].Equals("null"))
         {
-            target = arr[1];
+            target = parts[1];
         }
-        if (arr.Length > 2 && !arr[2].Equals("null"))
+        if (parts.Length > 2 && !parts[2].Equals("null"))
         {
-            unlimLivesHours = Int32.Parse(arr[2]);
+            unlimLivesHours = Int32.Parse(parts[2]);
         }
     }
 

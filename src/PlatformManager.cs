@@ -225,8 +225,8 @@ public class PlatformManager : MonoBehaviour {
 
         var des = new DESCryptoServiceProvider();
         MemoryStream memorystream = new MemoryStream(Convert.FromBase64String(cryptedString));
-        CryptoStream crystyStream = new CryptoStream(memorystream, des.CreateDecryptor(bytes, bytes), CryptoStreamMode.Read);
-        StreamReader reader = new StreamReader(crystyStream);
+        CryptoStream cryptoStream = new CryptoStream(memorystream, des.CreateDecryptor(bytes, bytes), CryptoStreamMode.Read);
+        StreamReader reader = new StreamReader(cryptoStream);
         return reader.ReadToEnd();
     }
 

@@ -131,11 +131,11 @@ public class PowerManager : MonoBehaviour
 
     GodButton FindButton(PowerType type)
     {
-        foreach (GodButton godButton in godButton)
+        foreach (GodButton button in godButton)
         {
-            if ((int)type == godButton.GetPowerUpType())
+            if ((int)type == button.GetPowerUpType())
             {
-                return godButton;
+                return button;
             }
         }
 

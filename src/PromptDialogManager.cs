@@ -25,7 +25,7 @@ public class PromptDialogManager : MonoBehaviour
 	/// so the order of the Add calls is the order players see.
 	/// </summary>
 	private List<TPDialog> startupDialogs = new List<TPDialog>();
-	private List<TPDialog> dicountDialogs = new List<TPDialog>();
+	private List<TPDialog> discountDialogs = new List<TPDialog>();
 	private List<TPDialog> softDialogs = new List<TPDialog>();
 
 	public static TPDialog DialogAfterPromo = null;
@@ -74,15 +74,15 @@ public class PromptDialogManager : MonoBehaviour
 		Discount50UpdateStatus();
 		if (SettingsScript.Discount30 == 1) 
 		{
-			dicountDialogs.Add(discount30Dialog);
+			discountDialogs.Add(discount30Dialog);
 		}
 		if (SettingsScript.Discount40 == 1)
 		{
-			dicountDialogs.Add(discount40Dialog);
+			discountDialogs.Add(discount40Dialog);
 		}
 		if (SettingsScript.Discount50 == 1)
 		{
-			dicountDialogs.Add(discount50Dialog);
+			discountDialogs.Add(discount50Dialog);
 		}
 
         // Add soft dialogs
@@ -348,11 +348,11 @@ public class PromptDialogManager : MonoBehaviour
     TPDialog GetDiscountDialog()
     {
         TPDialog dialog = null;
-        if (dicountDialogs.Count > 0)
+        if (discountDialogs.Count > 0)
         {
-            if (SettingsScript.LastDicountDialog >= dicountDialogs.Count)
+            if (SettingsScript.LastDicountDialog >= discountDialogs.Count)
                 SettingsScript.LastDicountDialog = 0;
-            dialog = dicountDialogs[SettingsScript.LastDicountDialog];
+            dialog = discountDialogs[SettingsScript.LastDicountDialog];
             SettingsScript.LastDicountDialog++;
         }
         return dialog;

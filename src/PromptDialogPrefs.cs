@@ -11,16 +11,16 @@ public class PromptDialogPrefs : BasePrefs {
     static TimeTrigger triggerWatchVideo = new TimeTrigger(HOURS_TO_VIDEO);
 
     /// <summary>
-    /// True only after DAYS full days since first launch and while that discount's window has time
+    /// True only after that many full days since first launch and while that discount's window has time
     /// left.
     /// </summary>
-    public static bool IsDiscountPeriod(int DAYS)
+    public static bool IsDiscountPeriod(int days)
     {
         if(PlayerPrefs.HasKey(DAY_STATUS_TO_SHOW_WINDOWS))
         {
             // Days counts whole days only; 1 day 23 h gives 1.
             TimeSpan timeSpan = trigger.TimeToRespawn();
-            return timeSpan.Days >= DAYS && GetDiscountTime(DAYS).Value.TotalSeconds > 0;
+            return timeSpan.Days >= days && GetDiscountTime(days).Value.TotalSeconds > 0;
         }
         return false;
     }

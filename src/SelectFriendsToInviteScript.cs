@@ -13,15 +13,15 @@ public class SelectFriendsToInviteScript : MonoBehaviour
 {
     public Toggle selectAllToggle;
 
-    List<InviteFriendItemScript> list = new List<InviteFriendItemScript>();
+    List<InviteFriendItemScript> friendItems = new List<InviteFriendItemScript>();
     List<InviteFriendItemScript> selectedList = new List<InviteFriendItemScript>();
 
     public void Awake()
     {
-        list = new List<InviteFriendItemScript>();
+        friendItems = new List<InviteFriendItemScript>();
         for (int i = 0; i < transform.childCount; i++)
         {
-            list.Add(transform.GetChild(i).GetComponent<InviteFriendItemScript>());
+            friendItems.Add(transform.GetChild(i).GetComponent<InviteFriendItemScript>());
         }
         selectedList = new List<InviteFriendItemScript>();
     }
@@ -35,9 +35,9 @@ public class SelectFriendsToInviteScript : MonoBehaviour
         for (int i = 0; i < transform.childCount; i++)
         {
             InviteFriendItemScript item = transform.GetChild(i).GetComponent<InviteFriendItemScript>();
-            if (!list.Contains(item))
+            if (!friendItems.Contains(item))
             {
-                list.Add(item);
+                friendItems.Add(item);
                 item._SetChecked(selectAllToggle.isOn);
             }
         }
@@ -45,7 +45,7 @@ public class SelectFriendsToInviteScript : MonoBehaviour
 
     public void _SelectAll(bool didSelect)
     {
-        foreach (var item in list)
+        foreach (var item in friendItems)
         {
             item._SetChecked(didSelect);
         }
@@ -81,7 +81,7 @@ public class SelectFriendsToInviteScript : MonoBehaviour
     public List<string> GetSelectedFriends()
     {
         List<string> outputFriends = new List<string>();
-        foreach (var item in list)
+        foreach (var item in friendItems)
         {
             if (item.selectToggle.isOn)
             {

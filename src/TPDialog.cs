@@ -10,7 +10,7 @@ public abstract class TPDialog : MonoBehaviour {
         _onClose = onClose;
         AudioHelper.CreatePlayAudioObject( BaseManager.GetInstance().sfxWindowPopupSlide );
         if (requireInternetConnection ) {
-            if (NoInternetConnectionDialog.instantiate.CheckInternetStatusWithShowDialog()) {
+            if (NoInternetConnectionDialog.instance.CheckInternetStatusWithShowDialog()) {
                 Navigate.Go(this);
             }
         } else {

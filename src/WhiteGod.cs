@@ -62,10 +62,10 @@ public class WhiteGod : SpecialAbility
         AudioHelper.CreatePlayAudioObject(AudioHelper.Type.Audio, BaseManager.GetInstance().sfxHammerStrike, 0.6f);
     }
 
-    private IEnumerator DestroyGameObj(GameObject gameObject)
+    private IEnumerator DestroyGameObj(GameObject strike)
     {
         yield return new WaitForSeconds(1.5f);
-        Destroy(gameObject);
+        Destroy(strike);
     }
 
     private IEnumerator DealyWithVibration()
