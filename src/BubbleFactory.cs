@@ -212,7 +212,7 @@ public class BubbleFactory : MonoBehaviour
 
 		if (holder.ShowingPart == null)
 		{
-			holder.ShowingPart = Instantiate((GameObject)bubblePrefab);
+			holder.ShowingPart = Instantiate(bubblePrefab);
 		}
 
 		string code = position.GetCode();
@@ -293,8 +293,7 @@ public class BubbleFactory : MonoBehaviour
 		{
 			string[] parsedCode = code.Split('_');
 			string typeCode = parsedCode[1];
-			System.Type type = System.Type.GetType(typeCode);
-			return type;
+			return System.Type.GetType(typeCode);
 		}
 
 		string firstLetter = code.Length > 1 ? code.Substring(1, 1) : string.Empty;

@@ -337,7 +337,7 @@ public class BubbleHolder : MonoBehaviour
 			Collider2D col2dMin = null;
 			foreach (var col in colliders)
 			{
-			    if (col.gameObject.tag != "bubble" || ((GameObject)col.gameObject).name == "TopBar" || col.tag == "flyingbubble")
+			    if (col.gameObject.tag != "bubble" || col.gameObject.name == "TopBar" || col.tag == "flyingbubble")
 				{
 					continue;
 				}

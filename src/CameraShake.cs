@@ -35,9 +35,7 @@ public class CameraShake : MonoBehaviour
 		if (shake > 0)
 		{
 			// The offset stays within shakeAmount of the saved position.
-			Vector3 newPos = originalPos + Random.insideUnitSphere * shakeAmount;
-
-			camTransform.localPosition = newPos;
+			camTransform.localPosition = originalPos + Random.insideUnitSphere * shakeAmount;
 
 			shake -= Time.deltaTime * decreaseFactor;
 		}

@@ -78,8 +78,7 @@ public class FBSendLivesDialog : MonoBehaviour
             string id = Convert.ToString(entry["id"]);
             string name = Convert.ToString(entry["name"]);
 
-            Node n = new Node(id, name, string.Empty);
-            usersList.Add(n);
+            usersList.Add(new Node(id, name, string.Empty));
         }
 
         ShowFriendsOnView();
@@ -89,7 +88,7 @@ public class FBSendLivesDialog : MonoBehaviour
     {
         foreach (var user in usersList)
         {
-            GameObject row = Instantiate(prefab) as GameObject;
+            GameObject row = Instantiate(prefab);
 
             row.transform.SetParent(panel);
             row.transform.localScale = Vector3.one;

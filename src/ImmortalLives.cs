@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening.Core;
 using UnityEngine;
 /// <summary>
 /// Provides getter and setter for immortality
@@ -117,8 +116,7 @@ public class ImmortalLives : BasePrefs
         DateTime now = DateTime.Now;
         TimeSpan t = dueDate - now;
         // Days are not shown: 1 day 2 hours left reads 02:00:00.
-        string result = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
-        return result;
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
     }
     /// <summary>
     /// Determines whether this instance is activated .
@@ -128,6 +126,6 @@ public class ImmortalLives : BasePrefs
     public bool IsActivated(int levelNumber)
     {
         // Stored default 0 means no milestone has granted the bonus yet.
-        return Get<int>(IS_ACTIVATED, 0) == levelNumber ? true : false;
+        return Get<int>(IS_ACTIVATED, 0) == levelNumber;
     }
 }

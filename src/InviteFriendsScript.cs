@@ -91,7 +91,7 @@ public class InviteFriendsScript : MonoBehaviour
         foreach (InviteFriendPowerupItemView item in list)
         {
             invitePowerupsItems.Remove(item);
-            Destroy(item.gameObject.gameObject);
+            Destroy(item.gameObject);
         }
         CheckDisaled();
     }
@@ -234,8 +234,7 @@ public class InviteFriendsScript : MonoBehaviour
             string name = Convert.ToString(entry["name"]);
             string avatarUrl = Convert.ToString(data["url"]);
 
-            Node n = new Node(id, 0, name, 0, avatarUrl);
-            newElementsList.Add(n);
+            newElementsList.Add(new Node(id, 0, name, 0, avatarUrl));
         }
 
         // A next-page link is kept in nextUrl but not followed here; the current page is shown in

@@ -16,7 +16,7 @@ public class InviteFriendsView : MonoBehaviour
     {
         for (int i = 0; i < newFriendsList.Count; i++)
         {
-            GameObject row = GameObject.Instantiate(itemPref) as GameObject;
+            GameObject row = GameObject.Instantiate(itemPref);
             row.transform.parent = transform;
             row.transform.localScale = Vector3.one;
             nodes.Add(row.GetComponent<InviteFriendItemScript>());

@@ -38,8 +38,6 @@ public class LevelLoader : MonoBehaviour
     {
         // Loading always starts one second after the request.
         yield return new WaitForSeconds(1);
-        AsyncOperation async = Application.LoadLevelAsync(levelName);
-
-        yield return async;
+        yield return Application.LoadLevelAsync(levelName);
     }
 }

@@ -92,8 +92,7 @@ public class MessagesItemSript : MonoBehaviour
         transform.parent.GetComponent<MessagesViewScript>().ImmortalLivesShowDialog();
         if (LifeManager.instance.getCurrentLife() > 0)
         {
-            string[] userIdArray = new string[] { userId };
-            SocialManager.GetInstance().SendLife(userIdArray, SendLifeCallBack);
+            SocialManager.GetInstance().SendLife(new string[] { userId }, SendLifeCallBack);
         }
         else
         {

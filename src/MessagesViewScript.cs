@@ -42,7 +42,7 @@ public class MessagesViewScript : MonoBehaviour
     {
         for (int i = 0; i < newRequestsList.Count; i++)
         {
-            GameObject row = GameObject.Instantiate(itemPref) as GameObject;
+            GameObject row = GameObject.Instantiate(itemPref);
             row.transform.parent = transform;
             row.transform.localScale = Vector3.one;
             nodes.Add(row.GetComponent<MessagesItemSript>());

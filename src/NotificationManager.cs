@@ -158,7 +158,7 @@ public class NotificationManager : MonoBehaviour
                     // Ids here are 1000 plus MissionValue, and StartFromNotification treats any id
                     // above 1000 as an achievement launch. Any change to this offset must also
                     // change that check.
-                    SendNotification(1000 + (int)achievement.MissionValue, 10,
+                    SendNotification(1000 + achievement.MissionValue, 10,
                         ACHIEVEMENT_TITLE,
                         ACHIEVEMENT_DESCRIPTION,
                         Color.white, SOUND, true, true);
@@ -491,7 +491,7 @@ public class NotificationManager : MonoBehaviour
         CancelNotification((int)NotificationType.Sales12hours7Days);
         foreach (Achievement achievement in AchievementsPrefs.AchievementList)
         {
-            CancelNotification(1000 + (int)achievement.MissionValue);
+            CancelNotification(1000 + achievement.MissionValue);
         }
     }
 

@@ -53,10 +53,7 @@ public class OpenGateScript : MonoBehaviour
 			ts = TimeSpan.Zero;
 		// Only Hours, Minutes and Seconds are shown, so a wait of 1 day 2 hours displays as 02:00
 		// : 00.
-		string text =
-			string.Format("{0:D2}:{1:D2} : {2:D2}", ts.Hours, ts.Minutes, ts.Seconds);
-
-		timer.text = text;
+		timer.text = string.Format("{0:D2}:{1:D2} : {2:D2}", ts.Hours, ts.Minutes, ts.Seconds);
 
 		// isTimerEnable lets the countdown open the gate once per component; later zero frames
 		// only refresh the label.

@@ -52,8 +52,7 @@ public class PlusTenStones : MonoBehaviour
 
     public void AddTenStones()
     {
-        int stonesRemaining = game.RemainShoot;
-        game.RemainShoot = stonesRemaining + 10;
+        game.RemainShoot += 10;
     }
 
     internal void HideStones()

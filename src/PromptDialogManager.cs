@@ -516,7 +516,7 @@ public class PromptDialogManager : MonoBehaviour
         }
         if (dialog != null)
         {
-			dialog.ShowDialog(); ;
+			dialog.ShowDialog();
         }
     }
 

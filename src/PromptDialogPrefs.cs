@@ -29,8 +29,7 @@ public class PromptDialogPrefs : BasePrefs {
     {
         if (!PlayerPrefs.HasKey(DAY_STATUS_TO_SHOW_WINDOWS))
         {
-            DateTime time = DateTime.Now;
-            trigger.SaveTime(time);
+            trigger.SaveTime(DateTime.Now);
         }
     }
 
@@ -55,8 +54,7 @@ public class PromptDialogPrefs : BasePrefs {
 
     public static void VideoWatched()
     {
-        DateTime time = DateTime.Now;
-        triggerWatchVideo.SaveTime(time);
+        triggerWatchVideo.SaveTime(DateTime.Now);
     }
 
     public static int GetWatchVideoMinutes()

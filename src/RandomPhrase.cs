@@ -39,9 +39,8 @@ using System;
      {
          // A second Canvas cannot be added to the same object, so each path adds one only when it
          // is absent.
-         Canvas c = canvas.GetComponent<Canvas>();
          //check if has canvas
-         if (c == null)
+         if (canvas.GetComponent<Canvas>() == null)
          {
              canvas.AddComponent<Canvas>();
          }

@@ -330,8 +330,7 @@ public class ShootController : MonoBehaviour
         _flyingBubbles.Add(_loadedBubble);
         _loadedBubble = null;
         OnBubbleShoot();
-        DwarfController shooter = PlayerDwarf.GetComponent<DwarfController>();
-        shooter.StartShootAnim();
+        PlayerDwarf.GetComponent<DwarfController>().StartShootAnim();
         AudioHelper.CreatePlayAudioObject(BaseManager.GetInstance().sfxThrows[UnityEngine.Random.Range(0, BaseManager.GetInstance().sfxThrows.Length)]);
         // Shooting is locked until other code sets CanShoot again, which allows one bubble in
         // flight per release.

@@ -88,7 +88,7 @@ public class YellowDwarfGod : SpecialAbility
                     && other.GetComponent<UnityEngine.Renderer>().isVisible
                     || (other.TheBubble is Chain && (other.TheBubble as Chain).state == CageState.OPENED))
                 {
-                    killedBubbles.Add(other); ;
+                    killedBubbles.Add(other);
                 }
             }
         }
