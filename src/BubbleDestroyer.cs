@@ -171,7 +171,7 @@ public class BubbleDestroyer : MonoBehaviour {
 
 				game.AddGem();
 			}
-			game.GiveForBubble(10);
+			game.GiveForBubble(Game.BUBBLE_KILL_POINTS);
             bubble.DisconnectBubble(false);
                 boardList.Remove(bubble);
         }

@@ -181,9 +181,9 @@ public class BubbleFactory : MonoBehaviour
 		// Hex grid layout. Each column step is one bubble radius of 0.425, and a displaced row
 		// shifts by half of that. For example, x=2 with displacement 1 gives 0.85 + 0.2125 =
 		// 1.0625.
-		float x = position.GetX() * 0.425f + position.Displacement() * 0.425f / 2f;
+		float x = position.GetX() * BubbleHolder.BUBBLE_RADIUS + position.Displacement() * BubbleHolder.BUBBLE_RADIUS / 2f;
 		// reduceY is never assigned here, so rows stay 0.425 apart unless it is set elsewhere.
-		float y = position.GetY() * (0.425f + reduceY);
+		float y = position.GetY() * (BubbleHolder.BUBBLE_RADIUS + reduceY);
 		Vector3 newPosition = new Vector3(x, y, -0.5f);
 		bubbleHolderObj.transform.localPosition = newPosition;
 

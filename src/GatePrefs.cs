@@ -106,7 +106,7 @@ public class GatePrefs : BasePrefs
     public static void StopGateTrigger()
     {
         PlayerPrefs.DeleteKey("GateTrigger");
-        // Cancels notification id 13.
-        NotificationManager.Instance.CancelNotification(13);
+        // Cancels the gate-opened notification.
+        NotificationManager.Instance.CancelNotification((int)NotificationType.GatesOpened);
     }
 }

@@ -11,7 +11,7 @@ public class GatesScript : MonoBehaviour {
     public OpenGateScript openGateDialog;
     public BranchPairSetup branchSetup;
     public Sprite unlockedSprite;
-    public int state = -1;
+    public int state = LOCKED;
     public int currentIndex = 1;
 
     public void Init(int lastCompletedLevel, int starsCount, int gateNumber, bool isOpened) {

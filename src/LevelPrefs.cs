@@ -75,7 +75,7 @@ public class LevelPrefs : BasePrefs
         if (nextLevel <= 250)
         {
             // Inside the same gate it unlocks freely; crossing into a new gate needs the current
-            // gate's State to be 1.
+            // gate's State to be GatesScript.COMPLETED.
             if (currentGate == nextGate)
             {
                 if (IsLevelNew(nextLevel))
@@ -83,7 +83,7 @@ public class LevelPrefs : BasePrefs
                     LevelList.Add(new LevelData(nextLevel, false, 0, 0));
                 }
             }
-            else if (currentGate.State == 1)
+            else if (currentGate.State == GatesScript.COMPLETED)
             {
                 if (IsLevelNew(nextLevel))
                 {

@@ -344,8 +344,8 @@ public class NotificationManager : MonoBehaviour
         CancelNotification((int)NotificationType.Inactivity3hours);
         CancelNotification((int)NotificationType.Inactivity1hour);
         CancelNotification((int)NotificationType.Inactivity1week);
-        // 24 * 3600 + QuartDelay is 87300 s, i.e. 24 h 15 min.
-        SendNotification((int)NotificationType.Inactivity1hour, 24 * 3600 + QuartDelay,
+        // DAY + QuartDelay is 87300 s, i.e. 24 h 15 min.
+        SendNotification((int)NotificationType.Inactivity1hour, DAY + QuartDelay,
            INACTIVITY_TITTLE,
            INACTIVITY_DESCRIPTION,
            new Color32(255, 68, 68, 255), SOUND, true, true);
